@@ -1,0 +1,4 @@
+public partial class Admin_Home
+{
+    protected global::System.Web.UI.WebControls.Image HomePageImage;
+}

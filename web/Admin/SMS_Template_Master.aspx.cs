@@ -1,0 +1,522 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.IO;
+using System.Data.SqlClient;
+
+public partial class Master_SMS_Template_Master : MyDataPage
+{
+    #region "Events handling"
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        try
+        {
+            TableName = "SMS_Template_Master";
+            TableOrderBy = "Template_Name";
+            currentPosition = Convert.ToInt32(lblCurrentPosition.Text);
+            if (!IsPostBack)
+            {
+                //Page authentication code
+                IsAuthenticatedUser(Path.GetFileName(HttpContext.Current.Request.Url.AbsolutePath), Path.GetFileNameWithoutExtension(HttpContext.Current.Request.Url.AbsolutePath), Convert.ToString(Session["UserId"]), ref lblAddRight, ref lblEditRight, ref lblDelRight);
+                GetData();
+                
+                DisplayData();
+                if (dtMain.Rows.Count <= 0)
+                {
+                    lblMode.Text = "";
+                }
+               
+            }
+            Master.registerpostback(printExcel);
+            Master.registerpostback(printWord);
+            ButtonEnableDisable(lblMode.Text);
+
+        }
+        catch (Exception ex)
+        {
+            Master.DisplayError(ex.Message);
+        }
+    }
+    #endregion "events handling"
+
+    #region "Functions"
+    public override void DisplayData()
+    {
+        if (dtMain.Rows.Count > 0)
+        {
+            lblUniqueId.Text = dtMain.Rows[0]["Template_Id"].ToString();
+            Template_Name.Text = dtMain.Rows[0]["Template_Name"].ToString();
+            SMS_Template.Text = dtMain.Rows[0]["SMS_Template"].ToString();
+            lblRowId.Text = dtMain.Rows[0]["row_id"].ToString();
+        }
+        else
+        {
+            ClearData();
+        }
+
+    }
+
+    public override void ClearData()
+    {
+        
+        SMS_Template.Text = lblUniqueId.Text = Template_Name.Text = string.Empty;
+    }
+    #endregion "Functions"
+
+    #region "Button handling"
+    public void ButtonEnableDisable(string Mode)
+    {
+        
+        if (Tool_Bar_Option.Text == "Text")
+        {
+            PnlText.Visible = true;
+            PnlIMage.Visible = false;
+        }
+        else if (Tool_Bar_Option.Text == "Image")
+        {
+            PnlText.Visible = false;
+            PnlIMage.Visible = true;
+        }
+        else
+        {
+            PnlText.Visible = true;
+            PnlIMage.Visible = true;
+        }
+        switch (Mode)
+        {
+            case "Add":
+                #region ApplicationLevelCode
+                TabContainer1.ActiveTabIndex = 0;
+                Panel2.Visible = false;
+                imgBtnSave.Enabled = lnkSave.Enabled = lnkCancel.Enabled = imgBtnCancel.Enabled = true;
+                imgBtnAdd.Enabled = lnkNew.Enabled = lnkDelete.Enabled = lnkFirst.Enabled = imgBtnDelete.Enabled = imgBtnFirst.Enabled = false;
+                imgBtnPrevious.Enabled = lnkPrevious.Enabled = lnkNext.Enabled = lnkLast.Enabled = imgBtnNext.Enabled = imgBtnLast.Enabled = false;
+                imgBtnAdd.ImageUrl = "~/images/add1.png";
+                imgBtnDelete.ImageUrl = "~/images/delete1.png";
+                imgBtnFirst.ImageUrl = "~/images/previous1.png";
+                imgBtnPrevious.ImageUrl = "~/images/right1.png";
+                imgBtnNext.ImageUrl = "~/images/left1.png";
+                imgBtnLast.ImageUrl = "~/images/last1.png";
+                #endregion
+                break;
+            case "Edit":
+                #region ApplicationLevelCode
+                imgBtnSave.Enabled = lnkSave.Enabled = lnkCancel.Enabled = lnkNew.Enabled = lnkDelete.Enabled = imgBtnCancel.Enabled = imgBtnAdd.Enabled = imgBtnDelete.Enabled = true;
+                imgBtnFirst.Enabled = lnkFirst.Enabled = lnkPrevious.Enabled = lnkNext.Enabled = lnkLast.Enabled = imgBtnPrevious.Enabled = imgBtnNext.Enabled = imgBtnLast.Enabled = true;
+                imgBtnSave.ImageUrl = "~/images/save.png";
+                imgBtnCancel.ImageUrl = "~/images/cancel.gif";
+                imgBtnAdd.ImageUrl = "~/images/add.png";
+                imgBtnDelete.ImageUrl = "~/images/delete2.png";
+                imgBtnFirst.ImageUrl = "~/images/previous.png";
+                imgBtnPrevious.ImageUrl = "~/images/right.png";
+                imgBtnNext.ImageUrl = "~/images/left.png";
+                imgBtnLast.ImageUrl = "~/images/last.png";
+                #endregion
+                break;
+            default:
+                #region "defaultcode"
+                imgBtnAdd.Enabled = lnkNew.Enabled = true;
+                imgBtnSave.Enabled = lnkSave.Enabled = lnkCancel.Enabled = lnkDelete.Enabled = imgBtnCancel.Enabled = imgBtnDelete.Enabled = false;
+                imgBtnFirst.Enabled = lnkFirst.Enabled = lnkPrevious.Enabled = lnkNext.Enabled = lnkLast.Enabled = imgBtnPrevious.Enabled = imgBtnNext.Enabled = imgBtnLast.Enabled = false;
+                imgBtnSave.ImageUrl = "~/images/save1.png";
+                imgBtnCancel.ImageUrl = "~/images/cancel1.gif";
+                imgBtnDelete.ImageUrl = "~/images/delete1.png";
+                imgBtnFirst.ImageUrl = "~/images/previous1.png";
+                imgBtnPrevious.ImageUrl = "~/images/right1.png";
+                imgBtnNext.ImageUrl = "~/images/left1.png";
+                imgBtnLast.ImageUrl = "~/images/last1.png";
+
+                #endregion
+                break;
+        }
+    }
+
+    public override void MyRefresh(string command)
+    {
+        switch (command)
+        {
+            case "Add":
+                if (lblAddRight.Text == "False")
+                {
+                    Master.DisplayError("Access Denied.");
+                    this.cancel();
+                    return;
+                }
+
+                lblMode.Text = "Add";
+                Template_Name.Focus();
+
+                break;
+            case "Delete":
+                if (lblDelRight.Text == "False")
+                {
+                    Master.DisplayError("Access Denied.");
+                    return;
+                }
+                rowId = Convert.ToInt32(lblRowId.Text);
+                base.MyRefresh("Delete");
+
+                AddUserLog("SMS Template : " + Template_Name.Text + " Deleted.");
+            
+                Master.DisplayMessage("Record deleted successfully!!");
+                if (dtMain.Rows.Count == 0)
+                {
+                    lblMode.Text = "";
+                    lblRowId.Text = "0";
+                    lblCurrentPosition.Text = "0";
+                    Master.DisplayError("No record to delete.");
+
+                }
+
+                break;
+            case "Save":
+                if (lblEditRight.Text == "False")
+                {
+                    Master.DisplayMessage("Access Denied.");
+                    return;
+                }
+                if (lblMode.Text=="")
+                {
+                    return;
+                }
+              
+                if (SaveCheck() == false)
+                {
+                    return;
+                }
+                if (lblMode.Text == "Add")
+                {
+                    lblUniqueId.Text = FunctionClassObj.ExecuteScalarString("INSERT INTO " + TableName + " (Template_Name,SMS_Template) VALUES('" + Template_Name.Text.Trim().Replace("'", "") + "','" + SMS_Template.Text.Trim().Replace("'", "''") + "');SELECT SCOPE_IDENTITY()");
+                    AddUserLog("SMS Template : " + Template_Name.Text + " Added.");
+                }
+                else
+                {
+                    FunctionClassObj.ExecuteCommand("UPDATE " + TableName + " SET Template_Name = '" + Template_Name.Text.Trim().Replace("'", "") + "',SMS_Template='" + SMS_Template.Text.Trim().Replace("'", "''") + "' WHERE Template_Id = " + lblUniqueId.Text);
+
+                    AddUserLog("Template : " + Template_Name.Text + " Edited.");
+                }
+                AddUserLog("SMS Template : " + Template_Name.Text + " Edited.");
+                Master.DisplayMessage("Record saved sucessfully!!");
+                
+                currentPosition = FunctionClassObj.ExecuteScalar("SELECT row_no FROM (SELECT *,row_number() Over (Order By " + TableOrderBy + ") AS row_no FROM " + TableName + ") AS " + TableName + " WHERE " + TableOrderBy + " = '" + Template_Name.Text.Trim().Replace("'", "") + "'");
+                lblCurrentPosition.Text = Convert.ToString(currentPosition);
+                lblMode.Text = "Edit";
+                GetData();
+                DisplayData();
+                break;
+            case "Cancel":
+                if (dtMain.Rows.Count > 0)
+                {
+                    lblMode.Text = "Edit";
+                }
+                else
+                {
+                    lblMode.Text = "";
+                }
+                break;
+            case "First":
+            case "Next":
+            case "Previous":
+            case "Last":
+                lblCurrentPosition.Text = Convert.ToString(currentPosition);
+                break;
+        }
+        ButtonEnableDisable(lblMode.Text);
+    }
+
+    private bool SaveCheck()
+    {
+        rowId = Convert.ToInt32(lblRowId.Text);
+        if ((lblMode.Text == "Edit") && (FunctionClassObj.CheckTimeStamp(TableName, rowId) == false))
+        {
+            Master.DisplayError("Record already Edited/Deleted by some other user.");
+            return false;
+        }
+
+        if (FunctionClassObj.CheckExisting(TableName, "Template_Name = '" + Template_Name.Text.Trim().Replace("'", "") + "' ", lblMode.Text, rowId))
+        {
+            Master.DisplayError("Template Name already Exists");
+            Template_Name.Focus();
+            
+            return false;
+        }
+        return true;
+    }
+    #region image Button
+    protected void imgBtnAdd_Click(object sender, ImageClickEventArgs e)
+    {
+        MyButtonClick("Add");
+    }
+    protected void imgBtnSave_Click(object sender, ImageClickEventArgs e)
+    {
+        MyButtonClick("Save");
+    }
+    protected void imgBtnCancel_Click(object sender, ImageClickEventArgs e)
+    {
+        MyButtonClick("Cancel");
+    }
+    protected void imgBtnDelete_Click(object sender, ImageClickEventArgs e)
+    {
+        MyButtonClick("Delete");
+    }
+    protected void imgBtnFirst_Click(object sender, ImageClickEventArgs e)
+    {
+        MyButtonClick("First");
+    }
+    protected void imgBtnPrevious_Click(object sender, ImageClickEventArgs e)
+    {
+        MyButtonClick("Previous");
+    }
+    protected void imgBtnNext_Click(object sender, ImageClickEventArgs e)
+    {
+        MyButtonClick("Next");
+    }
+    protected void imgBtnLast_Click(object sender, ImageClickEventArgs e)
+    {
+        MyButtonClick("Last");
+    }
+    protected void ImageButton1_Click(object sender, ImageClickEventArgs e)
+    {
+        if (Panel2.Visible == true)
+        {
+            Panel2.Visible = false;
+        }
+        else
+        {
+            Panel2.Visible = true;
+        }
+    }
+    #endregion
+    #region Link Button
+    protected void lnkNew_Click(object sender, EventArgs e)
+    {
+        LinkButton btn = (LinkButton)sender;
+        if (btn.ID == lnkNew.ID)
+        {
+            MyButtonClick("Add");
+        }
+        if (btn.ID == lnkSave.ID)
+        {
+            MyButtonClick("Save");
+        }
+        if (btn.ID == lnkCancel.ID)
+        {
+            MyButtonClick("Cancel");
+        }
+        if (btn.ID == lnkDelete.ID)
+        {
+            MyButtonClick("Delete");
+        }
+        if (btn.ID == lnkFirst.ID)
+        {
+            MyButtonClick("First");
+        }
+        if (btn.ID == lnkPrevious.ID)
+        {
+            MyButtonClick("Previous");
+        }
+        if (btn.ID == lnkNext.ID)
+        {
+            MyButtonClick("Next");
+        }
+        if (btn.ID == lnkLast.ID)
+        {
+            MyButtonClick("Last");
+        }
+        if (btn.ID == lnkSearch.ID)
+        {
+            if (Panel2.Visible == true)
+            {
+                Panel2.Visible = false;
+            }
+            else
+            {
+                Panel2.Visible = true;
+            }
+        }
+
+    }
+    protected void BtnSearch_Click(object sender, EventArgs e)
+    {
+        searchRecords();
+    }
+   
+    protected void ddSearch1_SelectedIndexChanged(object sender, EventArgs e)
+    {
+        if (ddSearch1.SelectedValue != "--Select--")
+        {
+            RequiredFieldValidator2.Enabled = true;
+        }
+        else
+        {
+            RequiredFieldValidator2.Enabled = false;
+        }
+    }
+    protected void TabContainer1_ActiveTabChanged(object sender, EventArgs e)
+    {
+        if (TabContainer1.ActiveTabIndex == 1)
+        {
+            txtSearch.Text = string.Empty;
+            searchRecords();
+        }
+    }
+    public void searchRecords()
+    {
+        try
+        {
+            string columnNames = string.Empty;
+            int columnCount = 0;
+            for (int i = 0; i < ddSearch.Items.Count; i++)
+            {
+                if (ddSearch.Items[i].Value != "--Select--")
+                {
+                    if (columnNames == string.Empty)
+                    {
+                        columnNames = ddSearch.Items[i].Value.Substring(1) + " AS [" + ddSearch.Items[i].Text + "]";
+                    }
+                    else
+                    {
+                        columnNames = columnNames + ", " + ddSearch.Items[i].Value.Substring(1) + " AS [" + ddSearch.Items[i].Text + "]";
+                    }
+                    columnCount++;
+                }
+            }
+            string Comm = "SELECT * FROM (SELECT row_number() OVER (ORDER BY " + TableOrderBy + ") SrNo, " + columnNames + " FROM " + TableName + ") " + TableName;
+
+            if (txtSearch.Text != string.Empty)
+            {
+                if (ddSearch.SelectedValue != "--Select--")
+                {
+                    Comm = Comm + " WHERE [" + ddSearch.SelectedItem.Text + "]";
+                    if (ddSearch.SelectedValue.Substring(0, 1) == "n" && (FunctionClassObj.IsDecimal(txtSearch.Text.Trim()) == false))
+                    {
+                        
+                        Master.DisplayError("Search Value should be Numeric");
+                        currentPosition = Convert.ToInt32(lblCurrentPosition.Text);
+                        GetData();
+                        DisplayData();
+                        txtSearch.Focus();
+                        return;
+                    }
+
+                    if (Search_Opr1.SelectedValue == "Start With")
+                    {
+                        Comm = Comm + " Like '" + txtSearch.Text.Trim().Replace("'", "") + "%' ";
+                    }
+                    else if (Search_Opr1.SelectedValue == "End With")
+                    {
+                        Comm = Comm + " Like '%" + txtSearch.Text.Trim().Replace("'", "") + "' ";
+                    }
+                    else if (Search_Opr1.SelectedValue == "Like")
+                    {
+                        Comm = Comm + " Like '%" + txtSearch.Text.Trim().Replace("'", "") + "%' ";
+                    }
+                    else
+                    {
+                        Comm = Comm + Search_Opr1.SelectedValue + " '" + txtSearch.Text.Trim().Replace("'", "") + "' ";
+                    }
+
+                    if (ddSearch1.SelectedValue.ToString() != "--Select--")
+                    {
+                        Comm = Comm + RadioButtonList1.SelectedValue + " [" + ddSearch1.SelectedItem.Text + "]";
+                        if (ddSearch1.SelectedValue.Substring(0, 1) == "n" && (FunctionClassObj.IsDecimal(txtSearch1.Text.Trim()) == false))
+                        {
+                            
+                            Master.DisplayError("Search Value should be Numeric");
+                            currentPosition = Convert.ToInt32(lblCurrentPosition.Text);
+                            GetData();
+                            DisplayData();
+                            txtSearch.Focus();
+                            return;
+                        }
+                        if (Search_Opr2.SelectedValue == "Start With")
+                        {
+                            Comm = Comm + " Like '" + txtSearch1.Text.Trim().Replace("'", "") + "%' ";
+                        }
+                        else if (Search_Opr2.SelectedValue == "End With")
+                        {
+                            Comm = Comm + " Like '%" + txtSearch1.Text.Trim().Replace("'", "") + "' ";
+                        }
+                        else if (Search_Opr2.SelectedValue == "Like")
+                        {
+                            Comm = Comm + " Like '%" + txtSearch1.Text.Trim().Replace("'", "") + "%' ";
+                        }
+                        else
+                        {
+                            Comm = Comm + Search_Opr2.SelectedValue + " '" + txtSearch1.Text.Trim().Replace("'", "") + "' ";
+                        }
+                    }
+                }
+            }
+            dtTemp = FunctionClassObj.GetData(Comm);
+            if (dtTemp.Rows.Count == 0)
+            {
+                Master.DisplayError("No Record Found.");
+            }
+            else
+            {
+                lblCurrentPosition.Text = dtTemp.Rows[0]["SrNo"].ToString();
+                lblMode.Text = "Edit";
+                dgvSearchGrid.DataSource = dtTemp;
+                dgvSearchGrid.DataBind();
+            }
+
+            currentPosition = Convert.ToInt32(lblCurrentPosition.Text);
+            GetData();
+            DisplayData();
+            TabContainer1.ActiveTabIndex = 1; 
+        }
+        catch (Exception ex)
+        {
+            Master.DisplayError(ex.Message);
+
+        }
+    }
+    #endregion
+
+    #region Data Grid Events
+    protected void dgvSearchGrid_ItemCommand(object source, DataGridCommandEventArgs e)
+    {
+        if (e.CommandName == "Edit")
+        {
+            lblCurrentPosition.Text = e.Item.Cells[1].Text;
+            currentPosition = Convert.ToInt32(lblCurrentPosition.Text);
+            GetData();
+            DisplayData();
+            TabContainer1.ActiveTabIndex = 0;
+            Panel2.Visible = false;
+        }
+    }
+    #endregion
+    #endregion
+
+    #region "Print/Excel/Word(MyDatapage)"
+
+    protected void printButton_Click(object sender, ImageClickEventArgs e)
+    {
+        dgvSearchGrid.Columns[0].Visible = false;
+        System.IO.StringWriter stringWrite = new System.IO.StringWriter();
+        System.Web.UI.HtmlTextWriter htmlWrite = new System.Web.UI.HtmlTextWriter(stringWrite);
+        dgvSearchGrid.RenderControl(htmlWrite);
+        Session["PrintMe"] = stringWrite.ToString();
+        ScriptManager.RegisterClientScriptBlock(this, GetType(), "", "PrintOpen()", true);
+    }
+    protected new void printExcel_Click(object sender, ImageClickEventArgs e)
+    {
+        dgvSearchGrid.Columns[0].Visible = false;
+        ExportData(dgvSearchGrid, "Template.xls", "Excel");
+    }
+    protected new void printWord_Click(object sender, ImageClickEventArgs e)
+    {
+        dgvSearchGrid.Columns[0].Visible = false;
+        ExportData(dgvSearchGrid, "Template.doc", "Word");
+    }
+    #endregion
+
+}

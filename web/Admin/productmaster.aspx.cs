@@ -1,0 +1,552 @@
+using System;
+using System.Data;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using System.IO;
+
+public partial class Master_ProductMaster : MyDataPage
+{
+    #region Page_Load Events
+
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        try
+        {
+            TableName = "Product_Master";
+            TableOrderBy = "Product_Name";           
+            currentPosition = Convert.ToInt32(lblCurrentPosition.Text);
+
+            if (!IsPostBack)
+            {
+                IsAuthenticatedUser(Path.GetFileName(Context.Request.Url.AbsolutePath), Path.GetFileNameWithoutExtension(Context.Request.Url.AbsolutePath), Convert.ToString(Session["UserId"]), ref lblAddRight, ref lblEditRight, ref lblDelRight);
+                FunctionClassObj.BindDropDown(ref Product_Category, "SELECT Product_Category_id,Product_Category FROM Product_Category_Master Order By 2");
+
+                GetData();
+                DisplayData();
+
+                if (dtMain.Rows.Count <= 0)
+                {
+                    lblMode.Text = "";
+                }
+            }
+
+            Master.registerpostback(printExcel);
+            Master.registerpostback(printWord);
+
+            ButtonEnableDisable(lblMode.Text);
+
+            Master.registerpostback(imgBtnSave);
+        }
+        catch (Exception ex)
+        {
+            Master.DisplayError(ex.Message);
+        }
+    }
+
+    #endregion
+
+    #region DisplayData events
+
+    public override void DisplayData()
+    {
+        if (dtMain.Rows.Count > 0)
+        {
+            lblUniqueId.Text = dtMain.Rows[0]["Product_Id"].ToString();
+            Product_Name.Text = dtMain.Rows[0]["Product_Name"].ToString();
+            AMC_Rate.Text = dtMain.Rows[0]["AMC_Rate"].ToString();
+            Product_Desc.Text = dtMain.Rows[0]["Product_Desc"].ToString();
+            FunctionClassObj.SelectValue(ref Product_Category, dtMain.Rows[0]["Product_Category_Id"].ToString());
+
+            lblRowId.Text = dtMain.Rows[0]["row_id"].ToString();
+            Product_Image.ImageUrl = dtMain.Rows[0]["Product_Image"].ToString();         
+        }
+        else
+        {
+            ClearData();
+        }
+    }
+
+    #endregion
+
+    #region Clear Method
+    
+    public override void ClearData()
+    {
+        Product_Image.ImageUrl = Product_Desc.Text = AMC_Rate.Text = lblUniqueId.Text = Product_Name.Text = string.Empty;
+    }
+
+    #endregion
+
+    #region Refresh Methods
+
+    public void ButtonEnableDisable(string Mode)
+    {
+        if (Tool_Bar_Option.Text == "Text")
+        {
+            PnlText.Visible = true;
+            PnlIMage.Visible = false;
+        }
+        else if (Tool_Bar_Option.Text == "Image")
+        {
+            PnlText.Visible = false;
+            PnlIMage.Visible = true;
+        }
+        else
+        {
+            PnlText.Visible = true;
+            PnlIMage.Visible = true;
+        }
+
+        switch (Mode)
+        {
+            case "Add":
+                TabContainer1.ActiveTabIndex = 0;
+                Panel2.Visible = false;
+
+                imgBtnSave.Enabled = lnkSave.Enabled = lnkCancel.Enabled = imgBtnCancel.Enabled = true;
+                imgBtnAdd.Enabled = lnkNew.Enabled = lnkDelete.Enabled = lnkFirst.Enabled = imgBtnDelete.Enabled = imgBtnFirst.Enabled = false;
+                imgBtnPrevious.Enabled = lnkPrevious.Enabled = lnkNext.Enabled = lnkLast.Enabled = imgBtnNext.Enabled = imgBtnLast.Enabled = false;
+
+                imgBtnAdd.ImageUrl = "~/images/add1.png";
+                imgBtnDelete.ImageUrl = "~/images/delete1.png";
+                imgBtnFirst.ImageUrl = "~/images/previous1.png";
+                imgBtnPrevious.ImageUrl = "~/images/right1.png";
+                imgBtnNext.ImageUrl = "~/images/left1.png";
+                imgBtnLast.ImageUrl = "~/images/last1.png";
+                break;
+
+            case "Edit":
+                imgBtnSave.Enabled = lnkSave.Enabled = lnkCancel.Enabled = lnkNew.Enabled = lnkDelete.Enabled = imgBtnCancel.Enabled = imgBtnAdd.Enabled = imgBtnDelete.Enabled = true;
+                imgBtnFirst.Enabled = lnkFirst.Enabled = lnkPrevious.Enabled = lnkNext.Enabled = lnkLast.Enabled = imgBtnPrevious.Enabled = imgBtnNext.Enabled = imgBtnLast.Enabled = true;
+
+                imgBtnSave.ImageUrl = "~/images/save.png";
+                imgBtnCancel.ImageUrl = "~/images/cancel.gif";
+                imgBtnAdd.ImageUrl = "~/images/add.png";
+                imgBtnDelete.ImageUrl = "~/images/delete2.png";
+                imgBtnFirst.ImageUrl = "~/images/previous.png";
+                imgBtnPrevious.ImageUrl = "~/images/right.png";
+                imgBtnNext.ImageUrl = "~/images/left.png";
+                imgBtnLast.ImageUrl = "~/images/last.png";
+                break;
+
+            default:
+                imgBtnAdd.Enabled = lnkNew.Enabled = true;
+                imgBtnSave.Enabled = lnkSave.Enabled = lnkCancel.Enabled = lnkDelete.Enabled = imgBtnCancel.Enabled = imgBtnDelete.Enabled = false;
+                imgBtnFirst.Enabled = lnkFirst.Enabled = lnkPrevious.Enabled = lnkNext.Enabled = lnkLast.Enabled = imgBtnPrevious.Enabled = imgBtnNext.Enabled = imgBtnLast.Enabled = false;
+
+                imgBtnSave.ImageUrl = "~/images/save1.png";
+                imgBtnCancel.ImageUrl = "~/images/cancel1.gif";
+                imgBtnDelete.ImageUrl = "~/images/delete1.png";
+                imgBtnFirst.ImageUrl = "~/images/previous1.png";
+                imgBtnPrevious.ImageUrl = "~/images/right1.png";
+                imgBtnNext.ImageUrl = "~/images/left1.png";
+                imgBtnLast.ImageUrl = "~/images/last1.png";
+                break;
+        }
+    }
+
+    public override void MyRefresh(string command)
+    {
+        string BrowsedFileName;
+        switch (command)
+        {
+            case "Add":
+                if (lblAddRight.Text == "False")
+                {
+                    Master.DisplayError("Access Denied.");
+                    cancel();
+                    return;
+                }
+                lblMode.Text = "Add";
+                Product_Name.Focus();
+                break;
+
+            case "Delete":
+                if (lblDelRight.Text == "False")
+                {
+                    Master.DisplayError("Access Denied.");
+                    return;
+                }
+                rowId = Convert.ToInt32(lblRowId.Text);
+                base.MyRefresh(command);               
+                AddUserLog("Engineer : " + Product_Name.Text + " Deleted.");
+                Master.DisplayMessage("Record deleted successfully!!");
+                if (dtMain.Rows.Count == 0)
+                {
+                    lblMode.Text = "";
+                    lblRowId.Text = "0";
+                    lblCurrentPosition.Text = "0";
+                    Master.DisplayError("No record to delete.");
+                }
+                break;
+
+            case "Save":
+                if (lblEditRight.Text == "False")
+                {
+                    Master.DisplayMessage("Access Denied.");
+                    return;
+                }
+                if (lblMode.Text == "")
+                    return;
+
+                if (!SaveCheck())
+                    return;
+
+                if (lblMode.Text == "Add")
+                {
+                    lblUniqueId.Text = FunctionClassObj.ExecuteScalarString("INSERT INTO " + TableName+ " (Product_Name,Product_Category_ID,AMC_Rate,Product_Desc) VALUES('" + Product_Name.Text.Trim().Replace("'", "") + "','" + Product_Category.SelectedValue + "','" + AMC_Rate.Text.Trim().Replace("'", "''") + "','" + Product_Desc.Text.Trim().Replace("'", "''") + "');SELECT SCOPE_IDENTITY()");
+                    AddUserLog("Product Name : " + Product_Name.Text + " Added.");
+                }
+                else
+                {
+                    FunctionClassObj.ExecuteCommand("UPDATE " + TableName + " SET Product_Name = '" + Product_Name.Text.Trim().Replace("'", "") + "',Product_Category_ID='" + Product_Category.SelectedValue + "',AMC_Rate='" + AMC_Rate.Text.Trim().Replace("'", "''") + "',Product_Desc='" + Product_Desc.Text.Trim().Replace("'", "''") + "' WHERE Product_Id = " + lblUniqueId.Text);
+
+                    AddUserLog("Product : " + Product_Name.Text + " Edited.");
+                }
+                if (FileUpload1.HasFile)
+                {
+                    BrowsedFileName = Product_Name.Text.Trim().Replace(" ", "-") + Path.GetExtension(FileUpload1.PostedFile.FileName);
+                    FileUpload1.SaveAs(Server.MapPath(@"~\ProductImages\" + BrowsedFileName));
+                    FunctionClassObj.ExecuteCommand("UPDATE " + TableName + " SET Product_Image = '~\\ProductImages\\" + BrowsedFileName.Replace("'", "''") + "' WHERE Product_Id =" + lblUniqueId.Text);
+                }
+                AddUserLog("Product : " + Product_Name.Text + " Edited.");
+                Master.DisplayMessage("Record saved sucessfully!!");
+                currentPosition = FunctionClassObj.ExecuteScalar("SELECT row_no FROM (SELECT *,row_number() Over (Order By " + TableOrderBy + ") AS row_no FROM " + TableName + ") AS " + TableName + " WHERE " + TableOrderBy + " = '" + Product_Name.Text.Trim().Replace("'", "") + "'");
+                lblCurrentPosition.Text = Convert.ToString(currentPosition);
+                lblMode.Text = "Edit";
+                GetData();
+                DisplayData();
+                break;
+
+            case "Cancel":
+                if (dtMain.Rows.Count > 0)
+                {
+                    lblMode.Text = "Edit";                      
+                }
+                else
+                {
+                    lblMode.Text = "";
+                }
+                break;
+
+            case "First":
+                    
+            case "Next":
+
+            case "Previous":
+
+            case "Last":
+                lblCurrentPosition.Text = Convert.ToString(currentPosition);
+                break;
+        }
+        ButtonEnableDisable(lblMode.Text);
+    }
+
+    #endregion
+
+    #region User Defined Function
+
+    private bool SaveCheck()
+    {
+        rowId = Convert.ToInt32(lblRowId.Text);
+        if (lblMode.Text == "Edit" && !FunctionClassObj.CheckTimeStamp(TableName, rowId))
+        {
+            Master.DisplayError("Record already Edited/Deleted by some other user.");
+            return false;
+        }
+
+        if (FunctionClassObj.CheckExisting(TableName, "Product_Name = '" + Product_Name.Text.Trim().Replace("'", "") + "' ", lblMode.Text, rowId))
+        {
+            Master.DisplayError("Product Name already Exists");
+            Product_Name.Focus();
+            return false;
+        }
+        return true;
+    }
+
+    #endregion
+
+    #region MyButton Events
+
+    protected void imgBtnAdd_Click(object sender, ImageClickEventArgs e)
+    {
+        MyButtonClick("Add");
+    }
+
+    protected void imgBtnSave_Click(object sender, ImageClickEventArgs e)
+    {
+        MyButtonClick("Save");
+    }
+
+    protected void imgBtnCancel_Click(object sender, ImageClickEventArgs e)
+    {
+        MyButtonClick("Cancel");
+    }
+
+    protected void imgBtnDelete_Click(object sender, ImageClickEventArgs e)
+    {       
+        MyButtonClick("Delete");
+    }
+
+    protected void imgBtnFirst_Click(object sender, ImageClickEventArgs e)
+    {
+        MyButtonClick("First");
+    }
+
+    protected void imgBtnPrevious_Click(object sender, ImageClickEventArgs e)
+    {
+        MyButtonClick("Previous");
+    }
+
+    protected void imgBtnNext_Click(object sender, ImageClickEventArgs e)
+    {
+        MyButtonClick("Next");
+    }
+
+    protected void imgBtnLast_Click(object sender, ImageClickEventArgs e)
+    {
+        MyButtonClick("Last");
+    }
+    #endregion
+
+    protected void ImageButton1_Click(object sender, ImageClickEventArgs e)
+    {
+        if (Panel2.Visible == true)
+        {
+            Panel2.Visible = false;
+        }
+        else
+        {
+            Panel2.Visible = true;
+        }
+    }
+
+    protected void lnkNew_Click(object sender, EventArgs e)
+    {
+        LinkButton lnk = (LinkButton)sender;
+        if (lnk.ID == lnkNew.ID)
+        {
+            MyButtonClick("Add");
+        }
+        if (lnk.ID == lnkSave.ID)
+        {
+            MyButtonClick("Save");
+        }
+        if (lnk.ID == lnkCancel.ID)
+        {
+            MyButtonClick("Cancel");
+        }
+        if (lnk.ID == lnkDelete.ID)
+        {
+            MyButtonClick("Delete");
+        }
+        if (lnk.ID == lnkFirst.ID)
+        {
+            MyButtonClick("First");
+        }
+        if (lnk.ID == lnkPrevious.ID)
+        {
+            MyButtonClick("Previous");
+        }
+        if (lnk.ID == lnkNext.ID)
+        {
+            MyButtonClick("Next");
+        }
+        if (lnk.ID == lnkLast.ID)
+        {
+            MyButtonClick("Last");
+        }
+        if (lnk.ID == lnkSearch.ID)
+        {
+            if (Panel2.Visible == true)
+            {
+                Panel2.Visible = false;
+            }
+            else
+            {
+                Panel2.Visible = true;
+            }
+        }
+    }
+
+    protected void BtnSearch_Click(object sender, EventArgs e)
+    {
+        searchRecords();
+    }
+
+    #region Search User Defined Methods
+
+    protected void ddSearch1_SelectedIndexChanged(object sender, EventArgs e)
+    {
+        if (ddSearch1.SelectedValue != "--Select--")
+        {
+            RequiredFieldValidator2.Enabled = true;
+        }
+        else
+        {
+            RequiredFieldValidator2.Enabled = false;
+        }
+    }
+
+    protected void TabContainer1_ActiveTabChanged(object sender, EventArgs e)
+    {
+        if (TabContainer1.ActiveTabIndex == 1)
+        {
+            txtSearch.Text = string.Empty;
+            searchRecords();
+        }
+    }
+
+    public void searchRecords()
+    {
+        try
+        {
+            string Columns = string.Empty;
+            int cnt = 0;
+            for (int lc = 0; lc < ddSearch.Items.Count; lc++)
+            {
+                if (ddSearch.Items[lc].Value != "--Select--")
+                {
+                    if (Columns == string.Empty)
+                    {
+                        Columns = ddSearch.Items[lc].Value.Substring(1) + " AS [" + ddSearch.Items[lc].Text + "]";
+                    }
+                    else
+                    {
+                        Columns += ", " + ddSearch.Items[lc].Value.Substring(1) + " AS [" + ddSearch.Items[lc].Text + "]";
+                    }
+                    cnt++;
+                }
+            }
+
+            string Query = "SELECT * FROM (SELECT row_number() OVER (ORDER BY " + TableOrderBy + ") SrNo, " + Columns + " FROM " + TableName + ") " + TableName;
+
+            if (txtSearch.Text != string.Empty && ddSearch.SelectedValue != "--Select--")
+            {
+                Query += " WHERE [" + ddSearch.SelectedItem.Text + "]";
+                if (ddSearch.SelectedValue.Substring(0, 1) == "n" && !FunctionClassObj.IsDecimal(txtSearch.Text.Trim()))
+                {
+                    Master.DisplayError("Search Value should be Numeric");
+                    currentPosition = Convert.ToInt32(lblCurrentPosition.Text);
+                    GetData();
+                    DisplayData();
+                    txtSearch.Focus();
+                    return;
+                }
+                if (Search_Opr1.SelectedValue == "Start With")
+                {
+                    Query += " Like '" + txtSearch.Text.Trim().Replace("'", "") + "%' ";
+                }
+                else if (Search_Opr1.SelectedValue == "End With")
+                {
+                    Query += " Like '%" + txtSearch.Text.Trim().Replace("'", "") + "' ";
+                }
+                else if (Search_Opr1.SelectedValue == "Like")
+                {
+                    Query += " Like '%" + txtSearch.Text.Trim().Replace("'", "") + "%' ";
+                }
+                else
+                {
+                    Query += Search_Opr1.SelectedValue + " '" + txtSearch.Text.Trim().Replace("'", "") + "' ";
+                }
+
+                if (ddSearch1.SelectedValue.ToString() != "--Select--")
+                {
+                    Query += RadioButtonList1.SelectedValue + " [" + ddSearch1.SelectedItem.Text + "]";
+
+                    if (ddSearch1.SelectedValue.Substring(0, 1) == "n" && !FunctionClassObj.IsDecimal(txtSearch1.Text.Trim()))
+                    {
+                        Master.DisplayError("Search Value should be Numeric");
+                        currentPosition = Convert.ToInt32(lblCurrentPosition.Text);
+                        GetData();
+                        DisplayData();
+                        txtSearch.Focus();
+                        return;
+                    }
+                    if (Search_Opr2.SelectedValue == "Start With")
+                    {
+                        Query += " Like '" + txtSearch1.Text.Trim().Replace("'", "") + "%' ";
+                    }
+                    else if (Search_Opr2.SelectedValue == "End With")
+                    {
+                        Query += " Like '%" + txtSearch1.Text.Trim().Replace("'", "") + "' ";
+                    }
+                    else if (Search_Opr2.SelectedValue == "Like")
+                    {
+                        Query += " Like '%" + txtSearch1.Text.Trim().Replace("'", "") + "%' ";
+                    }
+                    else
+                    {
+                        Query += Search_Opr2.SelectedValue + " '" + txtSearch1.Text.Trim().Replace("'", "") + "' ";
+                    }
+                }
+            }
+            dtTemp = FunctionClassObj.GetData(Query);
+
+            if (dtTemp.Rows.Count == 0)
+            {
+                Master.DisplayError("No Record Found.");
+            }
+            else
+            {
+                lblCurrentPosition.Text = dtTemp.Rows[0]["SrNo"].ToString();
+                lblMode.Text = "Edit";
+                dgvSearchGrid.DataSource = dtTemp;
+                dgvSearchGrid.DataBind();
+            }
+            currentPosition = Convert.ToInt32(lblCurrentPosition.Text);
+            GetData();
+            DisplayData();
+            TabContainer1.ActiveTabIndex = 1;
+        }
+        catch (Exception exe)
+        {
+            Master.DisplayError(exe.Message);
+        }
+    }
+
+    #endregion 
+
+    protected void dgvSearchGrid_ItemCommand(object source, DataGridCommandEventArgs e)
+    {
+        if (e.CommandName == "Edit")
+        {
+            lblCurrentPosition.Text = e.Item.Cells[1].Text;
+            currentPosition = Convert.ToInt32(lblCurrentPosition.Text);
+            GetData();
+            DisplayData();
+            TabContainer1.ActiveTabIndex = 0;
+            Panel2.Visible = false;
+        }
+    }
+
+    #region Printing Events
+
+    protected void printButton_Click(object sender, ImageClickEventArgs e)
+    {
+        dgvSearchGrid.Columns[0].Visible = false;
+        StringWriter stringWrite = new StringWriter();
+        HtmlTextWriter htmlWrite = new HtmlTextWriter(stringWrite);
+        dgvSearchGrid.RenderControl(htmlWrite);
+        Session["PrintMe"] = stringWrite.ToString();
+
+        ScriptManager.RegisterClientScriptBlock(this, GetType(), "", "PrintOpen()", true);
+    }
+
+    protected void printExcel_Click(object sender, ImageClickEventArgs e)
+    {
+        dgvSearchGrid.Columns[0].Visible = false;
+        ExportData(dgvSearchGrid, "Engineer.xls", "Excel");
+    }
+
+    protected void printWord_Click(object sender, ImageClickEventArgs e)
+    {
+        dgvSearchGrid.Columns[0].Visible = false;
+        ExportData(dgvSearchGrid, "Engineer.doc", "Word");
+    }
+    #endregion
+}
