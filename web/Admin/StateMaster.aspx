@@ -29,6 +29,7 @@
   <asp:Panel ID="Panel2" runat="server" Visible="false" CssClass="search">
     <asp:DropDownList ID="ddSearch" runat="server">
       <asp:ListItem Value="--Select--">--Select--</asp:ListItem>
+      <asp:ListItem Value="nComplain_Status_Id">Status Id</asp:ListItem>
       <asp:ListItem Value="sComplain_Status">Complaint Status</asp:ListItem>
     </asp:DropDownList>
     <asp:DropDownList ID="Search_Opr1" runat="server"><asp:ListItem>Start With</asp:ListItem><asp:ListItem>End With</asp:ListItem><asp:ListItem>Like</asp:ListItem><asp:ListItem>=</asp:ListItem></asp:DropDownList>
@@ -36,6 +37,7 @@
     <asp:RadioButtonList ID="RadioButtonList1" runat="server" RepeatDirection="Horizontal" RepeatLayout="Flow"><asp:ListItem Selected="True">AND</asp:ListItem><asp:ListItem>OR</asp:ListItem></asp:RadioButtonList>
     <asp:DropDownList ID="ddSearch1" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddSearch1_SelectedIndexChanged">
       <asp:ListItem Value="--Select--">--Select--</asp:ListItem>
+      <asp:ListItem Value="nComplain_Status_Id">Status Id</asp:ListItem>
       <asp:ListItem Value="sComplain_Status">Complaint Status</asp:ListItem>
     </asp:DropDownList>
     <asp:DropDownList ID="Search_Opr2" runat="server"><asp:ListItem>Start With</asp:ListItem><asp:ListItem>End With</asp:ListItem><asp:ListItem>Like</asp:ListItem><asp:ListItem>=</asp:ListItem></asp:DropDownList>
