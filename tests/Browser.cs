@@ -1,3 +1,5 @@
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 using System.Net;
 using System.Net.Http.Headers;
 using System.Text.RegularExpressions;
