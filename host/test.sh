@@ -4,6 +4,7 @@ set -e
 cd "$(dirname "$0")/.."
 dotnet build web/Web.csproj -nologo -v q
 tmp=$(mktemp -d)
+chmod 755 "$tmp" # nginx's worker (nobody) writes large request bodies under $tmp/run/tmp
 cp -r web "$tmp/web"
 rm -f "$tmp/web/App_Data/"*.db
 export PORT=${TEST_PORT:-8090} FCGI_PORT=${TEST_FCGI_PORT:-9090} MAIL_PORT=${TEST_MAIL_PORT:-2526} SMS_PORT=${TEST_SMS_PORT:-2581}

@@ -1,8 +1,8 @@
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 using System.Net;
 using System.Net.Http.Headers;
 using System.Text.RegularExpressions;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
 /// Drives the running site (SITE_URL, default http://127.0.0.1:8090) the way a browser posts Web
@@ -152,5 +152,11 @@ public class Browser
     {
         Match m = Regex.Match(Html, @"<span[^>]*id=""[^""]*" + Regex.Escape(id) + @"""[^>]*>(.*?)</span>", RegexOptions.Singleline);
         return m.Success ? m.Groups[1].Value : null;
+    }
+
+    /// <summary>POSTs a JSON body to path with this browser's cookies, as a page method call does.</summary>
+    public async Task PostJson(string path, string json)
+    {
+        await Read(await client.PostAsync(new Uri(new Uri(Site + "/"), path), new StringContent(json, System.Text.Encoding.UTF8, "application/json")));
     }
 }

@@ -261,13 +261,13 @@ public class Admin_CompanySetup : MyDataPage, System.Web.SessionState.IRequiresS
                 if (FileUploadLogo.HasFile)
                 {
                     string Company_logo = "Company_Logo" + ImageFileExtension(FileUploadLogo);
-                    FileUploadLogo.SaveAs(Server.MapPath("~\\images\\" + Company_logo));
+                    FileUploadLogo.SaveAs(Server.MapPath("~/images/" + Company_logo));
                     FunctionClassObj.ExecuteCommand("UPDATE Company SET Company_Logo = '~\\images\\" + Company_logo + "'");
                 }
                 if (FileHomePageLogo.HasFile)
                 {
                     string Home_Page_logo = "Home_Page_Logo" + ImageFileExtension(FileHomePageLogo);
-                    FileHomePageLogo.SaveAs(Server.MapPath("~\\images\\" + Home_Page_logo));
+                    FileHomePageLogo.SaveAs(Server.MapPath("~/images/" + Home_Page_logo));
                     FunctionClassObj.ExecuteCommand("UPDATE Company SET Home_Page_Logo = '~\\images\\" + Home_Page_logo + "'");
                 }
                 #endregion

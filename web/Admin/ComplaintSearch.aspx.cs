@@ -73,7 +73,7 @@ public partial class Admin_ComplaintSearch : MyDataPage
         // search.
         if (BR_Code.SelectedIndex > 0)
         {
-            strWhere = strWhere + " AND BR_Code=" + FunctionClassObj.StringToInt(BR_Code.SelectedValue);
+            strWhere = strWhere + " AND CM.BR_Code=" + FunctionClassObj.StringToInt(BR_Code.SelectedValue);
         }
         if (Complaint_No.Text!="")
         {
@@ -82,7 +82,7 @@ public partial class Admin_ComplaintSearch : MyDataPage
 
         if (Mobile_No.Text != "")
         {
-            strWhere = strWhere + " AND Moblile_No='" + SqlText(Mobile_No.Text) + "'";
+            strWhere = strWhere + " AND Mobile_No='" + SqlText(Mobile_No.Text) + "'";
         }
 
         //complaint close
@@ -110,11 +110,11 @@ public partial class Admin_ComplaintSearch : MyDataPage
         //Complaint Status
         if (Complain_Status.SelectedIndex > 0)
         {
-            strWhere = strWhere + " AND Complain_Status=" + FunctionClassObj.StringToInt(Complain_Status.SelectedValue);
+            strWhere = strWhere + " AND Complaint_Status=" + FunctionClassObj.StringToInt(Complain_Status.SelectedValue);
         }
         if (Client_products.SelectedIndex > 0)
         {
-            strWhere = strWhere + " AND Product_ID=" + FunctionClassObj.StringToInt(Client_products.SelectedValue);
+            strWhere = strWhere + " AND CM.Product_ID=" + FunctionClassObj.StringToInt(Client_products.SelectedValue);
         }
 
         // Index 0 adds no filter, 1 keeps online complaints only, 2 keeps offline ones where the

@@ -80,6 +80,7 @@ public partial class Admin_NewComplaints : MyDataPage
                 AddUserLog(" Complain ID: " + lblComplainId.Text + " Edited.");
                 DisplayMessage("complain edited sucessfully.");
             }
+            SendSMS_Email();
             FunctionClassObj.ExecuteScalarString("INSERT INTO Complaint_log (Complaint_ID,Log_Date,Log_Status,Log_Remarks) VALUES('" + lblComplainId.Text.Replace("'", "''") + "',GETDATE(),'" + Log_Status.SelectedValue.Replace("'", "''") + "','" + Log_Remarks.Text.Trim().Replace("'", "''") + "')");
         }
     }
@@ -97,7 +98,7 @@ public partial class Admin_NewComplaints : MyDataPage
     }
     private bool SaveCheck()
     {
-        if (FunctionClassObj.ExecuteScalar("SELECT COUNT(*) FROM Complain_Master WHERE Client_Id='" + lblClientId.Text.Replace("'", "''") + "' AND Product_Id='" + Client_products.SelectedValue.Replace("'", "''") + "' AND (Close_Date IS NULL OR Close_Date='')") > 0 && lblClientId.Text != "")
+        if (FunctionClassObj.ExecuteScalar("SELECT COUNT(*) FROM Complain_Master WHERE Client_Id='" + lblClientId.Text.Replace("'", "''") + "' AND Product_Id='" + Client_products.SelectedValue.Replace("'", "''") + "' AND Complaint_Id<>'" + lblComplainId.Text.Replace("'", "''") + "' AND (Close_Date IS NULL OR Close_Date='')") > 0 && lblClientId.Text != "")
         {
             DisplayError("Already Register complaint against this product");
             return false;
@@ -182,7 +183,7 @@ public partial class Admin_NewComplaints : MyDataPage
                     strTemplate = strTemplate.Replace("##Close_Date##", Complain_Close_Date.Text.Trim());
                     strTemplate = strTemplate.Replace("##Complaint_Remarks##", Complaint_Remarks.Text.Trim());
                     strTemplate = strTemplate.Replace("##Log_Remarks##", Log_Remarks.Text.Trim());
-                    string status = FunctionClassObj.SendSMS(dtTemp.Rows[0][""].ToString(), Mobile_No.Text, strTemplate);
+                    string status = FunctionClassObj.SendSMS(dtTemp.Rows[0]["Authentication_String"].ToString(), Mobile_No.Text, strTemplate);
                     FunctionClassObj.generateSMSLog(Mobile_No.Text, strTemplate, status, Session["UserId"].ToString());
                 }
             }

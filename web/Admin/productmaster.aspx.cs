@@ -210,7 +210,7 @@ public partial class Master_ProductMaster : MyDataPage
                 if (FileUpload1.HasFile)
                 {
                     BrowsedFileName = Product_Name.Text.Trim().Replace(" ", "-") + Path.GetExtension(FileUpload1.PostedFile.FileName);
-                    FileUpload1.SaveAs(Server.MapPath(@"~\ProductImages\" + BrowsedFileName));
+                    FileUpload1.SaveAs(Server.MapPath(@"~/ProductImages/" + BrowsedFileName));
                     FunctionClassObj.ExecuteCommand("UPDATE " + TableName + " SET Product_Image = '~\\ProductImages\\" + BrowsedFileName.Replace("'", "''") + "' WHERE Product_Id =" + lblUniqueId.Text);
                 }
                 AddUserLog("Product : " + Product_Name.Text + " Edited.");

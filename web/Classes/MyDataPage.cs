@@ -37,7 +37,10 @@ public class MyDataPage : Page
     {
     }
 
-    /// <summary>Deletes the shown row (by its row version) and shows the nearest row left.</summary>
+    /// <summary>
+    /// Deletes the shown row (by its row version) and loads the nearest row left; the screen keeps
+    /// the deleted record until the command ends, so the page can still log and clean up after it.
+    /// </summary>
     public virtual void MyRefresh(string command)
     {
         if (command != "Delete")
@@ -46,7 +49,6 @@ public class MyDataPage : Page
             throw new Exception("Record already Edited/Deleted by some other user.");
         currentPosition = Math.Max(1, Math.Min(currentPosition, RecordCount()));
         GetData();
-        DisplayData();
     }
 
     public void MyButtonClick(string command)
@@ -74,6 +76,8 @@ public class MyDataPage : Page
             else if (command != "Save" && command != "Delete")
                 DisplayData();
             MyRefresh(command);
+            if (command == "Delete")
+                DisplayData();
         }
         catch (Exception ex)
         {
