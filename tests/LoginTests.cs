@@ -6,7 +6,7 @@ public class LoginTests
         var browser = await Browser.LoggedIn();
         Assert.EndsWith("/Admin/Default.aspx", browser.Url.AbsolutePath);
         Assert.Equal("Home", browser.Text("lblPageName"));
-        Assert.Contains("src=\"../images/logo.png\"", browser.Html);
+        Assert.Matches("<img id=\"ctl00_Company_Logo\" src=\"../images/[^\"]+\"", browser.Html);
         Assert.Contains("<a href=\"/Admin/StateMaster.aspx\">Complaint Status</a>", browser.Html);
     }
 

@@ -53,6 +53,7 @@ public partial class Admin_BranchMaster : MyDataPage
             City.Text = dtMain.Rows[0]["City"].ToString();
             State.Text = dtMain.Rows[0]["State"].ToString();
             PinCode.Text = dtMain.Rows[0]["PinCode"].ToString();
+            Terms_Conditions.Text = dtMain.Rows[0]["Terms_Conditions"].ToString();
             DisplayUser();
         }
         else
@@ -62,7 +63,7 @@ public partial class Admin_BranchMaster : MyDataPage
     {
         try
         {
-            Branch_Name.Text = City.Text = State.Text = PinCode.Text = Terms_Conditions.Text = "";
+            Branch_Name.Text = City.Text = State.Text = PinCode.Text = Phone.Text = Terms_Conditions.Text = "";
             lblUniqueId.Text = Address.Text = E_Mail.Text = string.Empty;
             ViewState["dtTemp"] = dtTemp = FunctionClassObj.GetData("SELECT User_Id FROM Branch_User WHERE Br_Code = -1 ");
             gvDetails1.DataSource = dtTemp;

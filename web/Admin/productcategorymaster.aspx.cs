@@ -167,8 +167,8 @@ public partial class Master_ProductCategoryMaster : MyDataPage
                     return;
                 }
                 rowId = Convert.ToInt32(lblRowId.Text);
-                FunctionClassObj.ExecuteCommand("DELETE FROM Escalation_Matrix WHERE Product_Category_Id=" + lblUniqueId.Text);
                 base.MyRefresh("Delete");
+                FunctionClassObj.ExecuteCommand("DELETE FROM Escalation_Matrix WHERE Product_Category_Id=" + lblUniqueId.Text);
                 base.AddUserLog("Product_Category : " + Product_Category.Text + " Deleted.");
                 Master.DisplayMessage("Record deleted successfully!!");
 
