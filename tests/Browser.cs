@@ -39,8 +39,9 @@ public class Browser
     {
         Response = response;
         Url = response.RequestMessage.RequestUri;
-        Html = WebUtility.HtmlDecode(await response.Content.ReadAsStringAsync());
-        Fields = ParseFields(await response.Content.ReadAsStringAsync());
+        string body = await response.Content.ReadAsStringAsync();
+        Html = WebUtility.HtmlDecode(body);
+        Fields = ParseFields(body);
     }
 
     private static Dictionary<string, string> ParseFields(string html)
