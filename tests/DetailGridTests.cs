@@ -53,17 +53,21 @@ public class DetailGridTests
         Assert.Contains("User at row no 2 already exists at row no 1", browser.Html);
     }
 
-    private static async Task<Browser> CategoryWithRow(string name, string branch, string days)
+    private static async Task<Browser> CategoryWithRows(string name, string branch, string days, int rows = 1)
     {
         var browser = await Browser.LoggedIn(page: "productcategorymaster.aspx");
         await browser.Click("imgBtnAdd");
         browser.Set("Product_Category", name);
-        await browser.Click("LinkButtonAddOtherCharges");
-        if (branch != null)
-            browser.Choose("BR_CODE", branch);
-        browser.Set("No_Of_Days", days);
-        browser.Set("No_Of_Hours", "4");
-        browser.Set("Email_ID", "escalate@example.com");
+        for (int i = 0; i < rows; i++)
+            await browser.Click("LinkButtonAddOtherCharges");
+        for (int i = 0; i < rows; i++)
+        {
+            if (branch != null)
+                browser.Fields[Rows(browser, "EscalationMatrix", "BR_CODE")[i]] = browser.Option("BR_CODE", branch);
+            browser.Fields[Rows(browser, "EscalationMatrix", "No_Of_Days")[i]] = days;
+            browser.Fields[Rows(browser, "EscalationMatrix", "No_Of_Hours")[i]] = "4";
+            browser.Fields[Rows(browser, "EscalationMatrix", "Email_ID")[i]] = "escalate@example.com";
+        }
         await browser.Click("imgBtnSave");
         return browser;
     }
@@ -72,7 +76,7 @@ public class DetailGridTests
     public async Task CategoryWithAnEscalationRowIsSavedAndShown()
     {
         string name = "Category " + Tag();
-        var browser = await CategoryWithRow(name, "Head Office", "2");
+        var browser = await CategoryWithRows(name, "Head Office", "2");
         Assert.Contains("Record saved sucessfully!!", browser.Html);
         browser = await Found("productcategorymaster.aspx", "Product Category", name);
         Assert.Equal(name, browser.Value("Product_Category"));
@@ -83,10 +87,12 @@ public class DetailGridTests
     }
 
     [Fact]
-    public async Task BlankBranchInTheMatrixIsRefused()
+    public async Task BlankBranchOrDuplicateRowInTheMatrixIsRefused()
     {
-        var browser = await CategoryWithRow("Category " + Tag(), null, "3");
+        var browser = await CategoryWithRows("Category " + Tag(), null, "3");
         Assert.Contains("Branch can not be blank  at Row No 1", browser.Html);
+        browser = await CategoryWithRows("Category " + Tag(), "Head Office", "2", 2);
+        Assert.Contains("Row No. '2' already exists at row no 1", browser.Html);
     }
 
     /// <summary>A new product and a new client, on the client's products tab with that product saved once.</summary>
@@ -114,15 +120,16 @@ public class DetailGridTests
     }
 
     [Fact]
-    public async Task ClientProductIsShownInItsGrid()
+    public async Task ClientProductIsShownInItsGridAndDeleted()
     {
         string product = "Product " + Tag();
         var browser = await ClientWithProduct(product);
-        await browser.Click("TabContainer1", "0");
         Assert.Matches(product + "</td><td>\\d+</td><td>2</td><td>15/08/2024</td><td>14/08/2025</td>", browser.Html);
         await browser.Click(Regex.Match(browser.Html, @"__doPostBack\('([^']*gvItem[^']*)'").Groups[1].Value);
         Assert.Equal("15/08/2024", browser.Value("Sale_Date"));
         Assert.Equal("2", browser.Value("Item_Quantity"));
+        await browser.Click("btnDelete");
+        Assert.DoesNotContain(product + "</td>", browser.Html);
     }
 
     [Fact]

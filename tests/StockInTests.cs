@@ -51,6 +51,11 @@ public class StockInTests
         await EnterPart(browser, 1, "SP1002", "3");
         Assert.Equal(new[] { "450", "900", "120", "360" }, Amounts(browser));
         Assert.Equal("1260", browser.Value("Net_Amount"));
+        string today = browser.Value("Stock_In_Date");
+        browser.Set("Stock_In_Date", "31/02/2026");
+        await browser.Click("imgBtnSave");
+        Assert.Equal("Conversion failed when converting date and/or time from character string.", browser.Text("lblError"));
+        browser.Set("Stock_In_Date", today);
         await browser.Click("imgBtnSave");
         Assert.Contains("Record saved sucessfully!!", browser.Html);
         browser = await Opened(description);

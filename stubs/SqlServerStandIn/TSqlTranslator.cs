@@ -385,6 +385,9 @@ namespace SqlServerStandIn
             return iso == null ? t : new Tok(K.Str, iso, t.Space);
         }
 
+        const string ConversionFailed = "Conversion failed when converting date and/or time from character string.";
+
+        /// <summary>ISO text for a date literal, null for text that is no date; a date that does not exist is refused as SQL Server refuses it.</summary>
         static string IsoDate(string text, bool dayFirst)
         {
             Match m = Mdy.Match(text);
@@ -396,11 +399,11 @@ namespace SqlServerStandIn
             int hour = g(4), minute = g(5), second = g(6);
             if (!ymd && m.Groups[7].Success)
             {
-                if (hour < 1 || hour > 12) return null;
+                if (hour < 1 || hour > 12) throw new InvalidCastException(ConversionFailed);
                 hour = hour % 12 + (char.ToUpperInvariant(m.Groups[7].Value[0]) == 'P' ? 12 : 0);
             }
             if (year < 1 || month < 1 || month > 12 || day < 1 || day > DateTime.DaysInMonth(year, month) || hour > 23 || minute > 59 || second > 59)
-                return null;
+                throw new InvalidCastException(ConversionFailed);
             var d = new DateTime(year, month, day, hour, minute, second);
             return d.ToString(m.Groups[4].Success ? "yyyy-MM-dd HH:mm:ss" : "yyyy-MM-dd", CultureInfo.InvariantCulture);
         }

@@ -710,6 +710,7 @@ public partial class Master_ClientMaster : MyDataPage, System.Web.SessionState.I
                 FunctionClassObj.ExecuteScalarString(" UPDATE Client_Products SET Product_ID='" + Item_Name.SelectedValue + "',Product_Quantity='" + FunctionClassObj.StringToInt(Item_Quantity.Text.Trim()) + "',Sale_Date='" + FunctionClassObj.DateToMDY(Sale_Date.Text) + "',AMC_upTo_Date=" + FunctionClassObj.ConvertMdyWithNull(AMC_upTo_Date.Text) + ",AMC_Amount='" + FunctionClassObj.StringToDecimal(AMC_Amount.Text.Trim()) + "',Product_Sr_No='" + Product_Sr_No.Text.Trim().Replace("'", "''") + "',Product_Desc='" + Product_Desc.Text.Trim().Replace("'", "''") + "',Client_ID=" + lblUniqueId.Text + " WHERE Client_product_Id=" + clientProductID.Text + "");
             }
             Master.DisplayMessage("Product saved sucessfully.");
+            ClientsProducts();
         }
     }
 
@@ -766,6 +767,7 @@ public partial class Master_ClientMaster : MyDataPage, System.Web.SessionState.I
         if (clientProductID.Text != "")
         {
             FunctionClassObj.ExecuteCommand("DELETE FROM Client_Products WHERE Client_Product_ID='" + clientProductID.Text + "'");
+            ClientsProducts();
         }
         else
         {

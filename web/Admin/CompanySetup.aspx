@@ -19,14 +19,16 @@
         <cc1:ValidatorCalloutExtender ID="ValidatorCalloutExtender13" runat="server" TargetControlID="RequiredFieldValidatorcompany" /><br />
         Company Logo <asp:Image ID="CompanyLogo" runat="server" /> <asp:FileUpload ID="FileUploadLogo" runat="server" />
         <asp:Label ID="Label2" runat="server" Text="GIF or JPEG, at most 200 x 55" /><br />
-        Home Page Logo <asp:Image ID="Home_Page_Logo" runat="server" /> <asp:FileUpload ID="FileHomePageLogo" runat="server" />
+        Home Page Logo <asp:Image ID="Home_Page_Logo" runat="server" /> <asp:FileUpload ID="FileHomePageLogo" runat="server" /><br />
+        New Complaint Status <asp:DropDownList ID="New_Complain_Status" runat="server" /><br />
+        Final Complaint Status <asp:DropDownList ID="Final_Complain_Status" runat="server" /><br />
+        No. of Records <asp:TextBox ID="No_Of_Records" runat="server" MaxLength="5" />
       </ContentTemplate>
     </cc1:TabPanel>
     <cc1:TabPanel ID="TabPanel2" runat="server" HeaderText="Company Information">
       <ContentTemplate>
         Address <asp:TextBox ID="txtaddress1" runat="server" TextMode="MultiLine" MaxLength="500" /><br />
-        Website <asp:TextBox ID="txtwebsite" runat="server" MaxLength="200" /><br />
-        <asp:Label ID="Label1" runat="server" Text="About Us" /> <asp:TextBox ID="txtdescription" runat="server" TextMode="MultiLine" />
+        Website <asp:TextBox ID="txtwebsite" runat="server" MaxLength="200" />
       </ContentTemplate>
     </cc1:TabPanel>
     <cc1:TabPanel ID="TabPanel3" runat="server" HeaderText="E-Mail Account">
@@ -55,11 +57,9 @@
         Template <asp:DropDownList ID="Auto_SMS_Template" runat="server" />
       </ContentTemplate>
     </cc1:TabPanel>
-    <cc1:TabPanel ID="TabPanel5" runat="server" HeaderText="Complaint Defaults">
+    <cc1:TabPanel ID="TabPanel5" runat="server" HeaderText="About Us">
       <ContentTemplate>
-        New Complaint Status <asp:DropDownList ID="New_Complain_Status" runat="server" /><br />
-        Final Complaint Status <asp:DropDownList ID="Final_Complain_Status" runat="server" /><br />
-        No. of Records <asp:TextBox ID="No_Of_Records" runat="server" MaxLength="5" />
+        <asp:Label ID="Label1" runat="server" Text="About Us" /> <asp:TextBox ID="txtdescription" runat="server" TextMode="MultiLine" />
       </ContentTemplate>
     </cc1:TabPanel>
   </cc1:TabContainer>

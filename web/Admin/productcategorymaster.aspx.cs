@@ -283,7 +283,7 @@ public partial class Master_ProductCategoryMaster : MyDataPage
             {
                 if (dtTemp.Rows[i]["BR_CODE"].ToString() == dtTemp.Rows[j]["BR_CODE"].ToString() && dtTemp.Rows[i]["No_Of_Days"].ToString() == dtTemp.Rows[j]["No_Of_Days"].ToString() && dtTemp.Rows[i]["No_Of_Hours"].ToString() == dtTemp.Rows[j]["No_Of_Hours"].ToString() && dtTemp.Rows[i]["Email_ID"].ToString() == dtTemp.Rows[j]["Email_ID"].ToString())
                 {
-                    Master.DisplayError("Row No. '" + dtTemp.Rows[j]["BR_CODE"].ToString() + "' already exists at row no " + (i + 1) );
+                    Master.DisplayError("Row No. '" + (j + 1) + "' already exists at row no " + (i + 1) );
                     return false;
                 }
             }
