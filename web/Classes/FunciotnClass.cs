@@ -128,8 +128,7 @@ public class FunciotnClass
 
     public int StringToInt(string value)
     {
-        decimal result;
-        return decimal.TryParse(value, NumberStyles.Number, CultureInfo.InvariantCulture, out result) ? (int)result : 0;
+        return (int)StringToDecimal(value);
     }
 
     public decimal StringToDecimal(string value)
