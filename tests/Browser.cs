@@ -18,6 +18,17 @@ public class Browser
     public HttpResponseMessage Response;
     public Dictionary<string, string> Fields = new Dictionary<string, string>();
 
+    /// <summary>The first value that sql reads from the site's database (the SQL Server stand-in's SQLite file under WEB_ROOT), for what no page shows.</summary>
+    public static string Stored(string sql)
+    {
+        string file = Path.Combine(Environment.GetEnvironmentVariable("WEB_ROOT") ?? "../../../../web", "App_Data", "Database.db");
+        using var connection = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + file + ";Mode=ReadOnly");
+        connection.Open();
+        using var command = connection.CreateCommand();
+        command.CommandText = sql;
+        return Convert.ToString(command.ExecuteScalar());
+    }
+
     public static async Task<Browser> LoggedIn(string user = "admin", string password = "admin123", string page = null)
     {
         var browser = new Browser();

@@ -38,6 +38,8 @@ public class CompanySetupTests
     public async Task ChangedMailSettingsSendATestMailThenSave()
     {
         var browser = await Browser.LoggedIn(page: "CompanySetup.aspx");
+        string password = Browser.Stored("SELECT EMail_Password FROM Company");
+        Assert.DoesNotContain(password, browser.Html + Encoding.UTF8.GetString(Convert.FromBase64String(browser.Fields["__VIEWSTATE"])));
         string oldEmailId = browser.Value("txtEmailId"), emailId = "setup-" + Guid.NewGuid().ToString("N")[..6] + "@example.com";
         await SaveOnMailTab(browser, emailId, "127.0.0.1", MailPort);
         Assert.Contains("Record Updated Sucessfully.", browser.Html);
@@ -49,6 +51,7 @@ public class CompanySetupTests
         Assert.Contains("Record Updated Sucessfully.", browser.Html);
         await browser.Get("Admin/test.aspx");
         Assert.Contains("Company Setup : Email Account Setting Changed", browser.Html);
+        Assert.Equal(password, Browser.Stored("SELECT EMail_Password FROM Company"));
     }
 
     [Fact]

@@ -9,9 +9,9 @@ public class DetailGridTests
     private static List<string> Rows(Browser browser, string grid, string id) =>
         Regex.Matches(browser.Html, "name=\"([^\"]*\\$" + grid + "\\$[^\"]*\\$" + id + ")\"").Select(m => m.Groups[1].Value).ToList();
 
-    private static async Task<Browser> Found(string page, string caption, string value)
+    private static async Task<Browser> Found(string page, string caption, string value, string user = "admin", string password = "admin123")
     {
-        var browser = await Browser.LoggedIn(page: page);
+        var browser = await Browser.LoggedIn(user, password, page);
         await browser.Click("ImageButton1");
         browser.Choose("ddSearch", caption);
         browser.Set("Search_Opr1", "=");
@@ -25,6 +25,7 @@ public class DetailGridTests
         var browser = await Browser.LoggedIn(page: "BranchMaster.aspx");
         await browser.Click("imgBtnAdd");
         browser.Set("Branch_Name", name);
+        browser.Set("Terms_Conditions", "Terms of " + name);
         foreach (string user in users)
             await browser.Click("LinkButtonAddLink1");
         var rows = Rows(browser, "gvDetails1", "User_Id");
@@ -42,6 +43,7 @@ public class DetailGridTests
         Assert.Contains("Record saved sucessfully!!", browser.Html);
         browser = await Found("BranchMaster.aspx", "Branch Name", name);
         Assert.Equal(name, browser.Value("Branch_Name"));
+        Assert.Equal("Terms of " + name, browser.Value("Terms_Conditions").Trim());
         var rows = Rows(browser, "gvDetails1", "User_Id");
         Assert.Equal(new[] { browser.Option("User_Id", "user"), browser.Option("User_Id", "staff") }, rows.Select(r => browser.Fields[r]));
     }
@@ -75,15 +77,18 @@ public class DetailGridTests
     [Fact]
     public async Task CategoryWithAnEscalationRowIsSavedAndShown()
     {
-        string name = "Category " + Tag();
-        var browser = await CategoryWithRows(name, "Head Office", "2");
+        string typed = "Category O'" + Tag(), name = typed.Replace("'", "");
+        var browser = await CategoryWithRows(typed, "Head Office", "2");
         Assert.Contains("Record saved sucessfully!!", browser.Html);
+        Assert.Equal(name, browser.Value("Product_Category"));
         browser = await Found("productcategorymaster.aspx", "Product Category", name);
         Assert.Equal(name, browser.Value("Product_Category"));
         Assert.Equal(browser.Option("BR_CODE", "Head Office"), browser.Value("BR_CODE"));
         Assert.Equal("2", browser.Value("No_Of_Days"));
         Assert.Equal("4", browser.Value("No_Of_Hours"));
         Assert.Equal("escalate@example.com", browser.Value("Email_ID"));
+        browser = await CategoryWithRows(typed, "Head Office", "2");
+        Assert.Contains("Product Category already Exists", browser.Html);
     }
 
     [Fact]
@@ -104,7 +109,7 @@ public class DetailGridTests
         await browser.Click("imgBtnSave");
         await browser.Get("Admin/ClientMaster.aspx");
         await browser.Click("imgBtnAdd");
-        browser.Set("Client_Name", "Client " + Tag());
+        browser.Set("Client_Name", "Client of " + product);
         browser.Set("Client_Code", Tag());
         browser.Set("Mobile_No", "9" + Random.Shared.Next(100000000, 999999999));
         await browser.Click("imgBtnSave");
@@ -125,6 +130,14 @@ public class DetailGridTests
         string product = "Product " + Tag();
         var browser = await ClientWithProduct(product);
         Assert.Matches(product + "</td><td>\\d+</td><td>2</td><td>15/08/2024</td><td>14/08/2025</td>", browser.Html);
+        var user = await Found("ClientMaster.aspx", "Client Name", "Client of " + product, "user", "user123");
+        await user.Click("TabContainer1", "1");
+        await user.Click(Regex.Match(user.Html, @"__doPostBack\('([^']*gvItem[^']*)'").Groups[1].Value);
+        await user.Click("btnDelete");
+        Assert.Equal("Access Denied.", user.Text("lblError"));
+        await user.Click("btnSave");
+        Assert.Equal("Access Denied.", user.Text("lblError"));
+        Assert.Contains(product + "</td>", user.Html);
         await browser.Click(Regex.Match(browser.Html, @"__doPostBack\('([^']*gvItem[^']*)'").Groups[1].Value);
         Assert.Equal("15/08/2024", browser.Value("Sale_Date"));
         Assert.Equal("2", browser.Value("Item_Quantity"));

@@ -38,6 +38,15 @@ public class LoginTests
     }
 
     [Fact]
+    public async Task PageWithoutASessionSendsOnlyTheRedirect()
+    {
+        using var client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
+        var response = await client.GetAsync(Browser.Site + "/Admin/StateMaster.aspx");
+        Assert.EndsWith("/LoginMessage.aspx", response.Headers.Location.ToString());
+        Assert.DoesNotContain("Complain_Status", await response.Content.ReadAsStringAsync());
+    }
+
+    [Fact]
     public async Task OrdinaryUserMenuListsOnlyTheFormsTheirRightsOpen()
     {
         var admin = await Browser.LoggedIn();

@@ -45,15 +45,22 @@ public class MasterPagesTests
     }
 
     [Fact]
-    public async Task ProductImageIsUploadedOnSave()
+    public async Task ProductImageIsUploadedOnSaveIntoItsFolder()
     {
         byte[] png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg==");
-        string name = "Camera " + Tag();
-        var browser = await AddAndFind("productmaster.aspx", "Product Name", new() { ["Product_Name"] = name, ["AMC_Rate"] = "200" },
+        string tag = Tag();
+        var browser = await AddAndFind("productmaster.aspx", "Product Name", new() { ["Product_Name"] = "../Camera " + tag, ["AMC_Rate"] = "200" },
             b => b.File("FileUpload1", "camera.png", "image/png", png));
         string src = Regex.Match(browser.Html, @"id=""[^""]*Product_Image""[^>]*src=""([^""]*)""").Groups[1].Value;
-        Assert.EndsWith("ProductImages/" + name.Replace(" ", "-") + ".png", src);
+        Assert.EndsWith("ProductImages/--Camera-" + tag + ".png", src);
         await browser.Get(new Uri(browser.Url, src).AbsoluteUri);
         Assert.Equal(png, await browser.Response.Content.ReadAsByteArrayAsync());
+        await browser.Get("Camera-" + tag + ".png");
+        Assert.Equal(System.Net.HttpStatusCode.NotFound, browser.Response.StatusCode);
+        await browser.Get("Admin/productmaster.aspx");
+        await browser.Click("lnkNew");
+        browser.Set("Product_Name", "Script " + tag);
+        await browser.Click("imgBtnSave", files: browser.File("FileUpload1", "script.aspx", "text/plain", "<%@ Page Language=\"C#\" %>"u8.ToArray()));
+        Assert.Equal("Only image files are allowed for Product Image.", browser.Text("lblError"));
     }
 }

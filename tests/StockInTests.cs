@@ -85,6 +85,40 @@ public class StockInTests
     }
 
     [Fact]
+    public async Task StockOnHandFollowsSavedRemovedDeletedAndMovedItems()
+    {
+        static int Qoh(int part) => int.Parse(Browser.Stored("SELECT QOH FROM Stock_Master WHERE Br_Code = 1 AND Spare_Part_Id = " + part));
+        int units = Qoh(1), fans = Qoh(2);
+        string description = "Stock " + Guid.NewGuid().ToString("N")[..6];
+        var browser = await NewVoucher(description);
+        await EnterPart(browser, 0, "SP1001", "2");
+        await browser.Click("LinkButtonAddOtherCharges");
+        await EnterPart(browser, 1, "SP1002", "3");
+        await browser.Click("imgBtnSave");
+        Assert.Equal((units + 2, fans + 3), (Qoh(1), Qoh(2)));
+        browser = await Opened(description);
+        await browser.Click("InItemStock$ctl03$lnkRemove");
+        await browser.Click("imgBtnSave");
+        Assert.Equal((units + 2, fans), (Qoh(1), Qoh(2)));
+        browser = await Opened(description);
+        await browser.Click("imgBtnDelete");
+        Assert.Contains("Record deleted successfully!!", browser.Html);
+        Assert.Equal(units, Qoh(1));
+        await browser.Get("Admin/BranchMaster.aspx");
+        await browser.Click("imgBtnAdd");
+        browser.Set("Branch_Name", "Branch of " + description);
+        await browser.Click("imgBtnSave");
+        browser = await NewVoucher(description + " moved");
+        await EnterPart(browser, 0, "SP1001", "2");
+        await browser.Click("imgBtnSave");
+        browser = await Opened(description + " moved");
+        browser.Choose("Br_Code", "Branch of " + description);
+        await browser.Click("imgBtnSave");
+        Assert.Contains("Record saved sucessfully!!", browser.Html);
+        Assert.Equal(units, Qoh(1));
+    }
+
+    [Fact]
     public async Task UnknownCodeIsReportedAndTheRowRefused()
     {
         var browser = await NewVoucher("Unknown " + Guid.NewGuid().ToString("N")[..6]);

@@ -151,12 +151,11 @@ public partial class Admin_BranchMaster : MyDataPage
                     lblMode.Text = "";
                     lblRowId.Text = "0";
                     lblCurrentPosition.Text = "0";
-                    Master.DisplayError("No record to delete.");
                     break;
                 }
                 break;
             case "Save":
-                if (lblEditRight.Text == "False")
+                if (lblEditRight.Text == "False" && lblMode.Text != "Add")
                 {
                     Master.DisplayMessage("Access Denied.");
                     return;
@@ -496,7 +495,7 @@ public partial class Admin_BranchMaster : MyDataPage
                         currentPosition = Convert.ToInt32(lblCurrentPosition.Text);
                         GetData();
                         DisplayData();
-                        txtSearch.Focus();
+                        txtSearch1.Focus();
                         return;
                     }
                     if (Search_Opr2.SelectedValue == "Start With")

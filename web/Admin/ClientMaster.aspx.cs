@@ -235,12 +235,11 @@ public partial class Master_ClientMaster : MyDataPage, System.Web.SessionState.I
                     lblMode.Text = "";
                     lblRowId.Text = "0";
                     lblCurrentPosition.Text = "0";
-                    Master.DisplayError("No record to delete.");
                 }
                 break;
 
             case "Save":
-                if (lblEditRight.Text == "False")
+                if (lblEditRight.Text == "False" && lblMode.Text != "Add")
                 {
                     Master.DisplayMessage("Access Denied.");
                     return;
@@ -264,7 +263,6 @@ public partial class Master_ClientMaster : MyDataPage, System.Web.SessionState.I
                     FunctionClassObj.ExecuteCommand("UPDATE " + TableName + " SET Client_Code='" + Client_Code.Text.Trim().Replace("'", "") + "',Client_Name='" + Client_Name.Text.Trim().Replace("'", "''") + "',Mobile_No='" + Mobile_No.Text.Trim().Replace("'", "''") + "',Alternate_Mobile_No='" + Alternate_Mobile_No.Text.Trim().Replace("'", "''") + "',Phone_No='" + Phone_No.Text.Trim().Replace("'", "''") + "',Client_Address='" + Client_Address.Text.Trim().Replace("'", "''") + "',Email_Id='" + Email_Id.Text.Trim().Replace("'", "''") + "',BR_Code='" + BR_Code.SelectedValue + "' WHERE Client_ID= " + lblUniqueId.Text);
                     AddUserLog("Client : " + Client_Name.Text + " Edited.");
                 }
-                AddUserLog("Client : " + Client_Name.Text + " Edited.");
                 Master.DisplayMessage("Record saved sucessfully!!");
 
                 //Get currentPosition from Database...
@@ -315,13 +313,13 @@ public partial class Master_ClientMaster : MyDataPage, System.Web.SessionState.I
                 return false;
             }
         }
-        if (FunctionClassObj.CheckExisting(TableName, "Client_Code= '" + Client_Code.Text.Replace("'", "''") + "' ", lblMode.Text, rowId))
+        if (FunctionClassObj.CheckExisting(TableName, "Client_Code= '" + Client_Code.Text.Trim().Replace("'", "") + "' ", lblMode.Text, rowId))
         {
             Master.DisplayError("Client Code already Exists");
             Client_Code.Focus();
             return false;
         }
-        if (FunctionClassObj.CheckExisting(TableName, "Mobile_No= '" + Mobile_No.Text.Replace("'", "''") + "' ", lblMode.Text, rowId))
+        if (FunctionClassObj.CheckExisting(TableName, "Mobile_No= '" + Mobile_No.Text.Trim().Replace("'", "''") + "' ", lblMode.Text, rowId))
         {
             Master.DisplayError("Mobile No already Exists");
             Mobile_No.Focus();
@@ -593,7 +591,7 @@ public partial class Master_ClientMaster : MyDataPage, System.Web.SessionState.I
                             currentPosition = Convert.ToInt32(lblCurrentPosition.Text);
                             GetData();
                             DisplayData();
-                            txtSearch.Focus();
+                            txtSearch1.Focus();
                             return;
                         }
                     }
@@ -699,6 +697,11 @@ public partial class Master_ClientMaster : MyDataPage, System.Web.SessionState.I
     #endregion
     protected void btnSave_Click(object sender, EventArgs e)
     {
+        if (lblEditRight.Text == "False")
+        {
+            Master.DisplayError("Access Denied.");
+            return;
+        }
         if (ItemSaveCheck())
         {
             if (clientProductID.Text == "")
@@ -764,10 +767,16 @@ public partial class Master_ClientMaster : MyDataPage, System.Web.SessionState.I
     }
     protected void btnDelete_Click(object sender, EventArgs e)
     {
+        if (lblDelRight.Text == "False")
+        {
+            Master.DisplayError("Access Denied.");
+            return;
+        }
         if (clientProductID.Text != "")
         {
             FunctionClassObj.ExecuteCommand("DELETE FROM Client_Products WHERE Client_Product_ID='" + clientProductID.Text + "'");
             ClientsProducts();
+            ItemClear();
         }
         else
         {

@@ -45,7 +45,7 @@
         <asp:CheckBox ID="Auto_Email_On_Complaint" runat="server" Text="Auto E-Mail on Complaint" />
         Template <asp:DropDownList ID="Auto_Email_Template" runat="server" />
         <asp:TextBox ID="txtOldEMailId" runat="server" Visible="false" />
-        <asp:TextBox ID="txtEmailPassword" runat="server" Visible="false" />
+        <asp:TextBox ID="txtEmailPassword" runat="server" Visible="false" EnableViewState="false" />
         <asp:TextBox ID="txtoldEmailServer" runat="server" Visible="false" />
         <asp:TextBox ID="OldSMTP_Port" runat="server" Visible="false" />
       </ContentTemplate>

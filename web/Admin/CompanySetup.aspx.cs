@@ -124,7 +124,6 @@ public class Admin_CompanySetup : MyDataPage, System.Web.SessionState.IRequiresS
             txtaddress1.Text = dtTemp.Rows[0]["Address1"].ToString();
             txtOldEMailId.Text = txtEmailId.Text = dtTemp.Rows[0]["Company_EmailId"].ToString();
             txtEmailPassword.Text = dtTemp.Rows[0]["Email_Password"].ToString();
-            txtPassword.Attributes.Add("value", dtTemp.Rows[0]["Email_Password"].ToString());
             txtoldEmailServer.Text = txtEmailServer.Text = dtTemp.Rows[0]["Email_Server"].ToString();
             OldSMTP_Port.Text = SMTP_Port.Text = dtTemp.Rows[0]["SMTP_Port"].ToString();
             Enable_SSL.Checked = !string.IsNullOrEmpty(dtTemp.Rows[0]["Enable_SSL"].ToString()) && Convert.ToBoolean(dtTemp.Rows[0]["Enable_SSL"].ToString());
@@ -152,7 +151,7 @@ public class Admin_CompanySetup : MyDataPage, System.Web.SessionState.IRequiresS
     {
         if (txtEmailId.Text.ToLower() != txtOldEMailId.Text.ToLower()
             || txtEmailServer.Text.ToLower() != txtoldEmailServer.Text.ToLower()
-            || txtPassword.Text.ToLower() != txtEmailPassword.Text.ToLower() 
+            || txtPassword.Text != txtEmailPassword.Text 
             || SMTP_Port.Text.ToLower() != OldSMTP_Port.Text.Trim().ToLower())
         {
             if (FunctionClassObj.SendMail(txtEmailId.Text.Replace("'", ""), 
@@ -169,12 +168,12 @@ public class Admin_CompanySetup : MyDataPage, System.Web.SessionState.IRequiresS
         {
             if (FileUploadLogo.PostedFile.ContentType == "image/pjpeg" || FileUploadLogo.PostedFile.ContentType == "image/gif" || FileUploadLogo.PostedFile.ContentType == "image/jpeg")
             {
-                System.Drawing.Image image = System.Drawing.Image.FromStream(FileUploadLogo.PostedFile.InputStream);
-                if (image.Height > 55 || image.Width > 200)
-                {
-                    Master.DisplayError("Maximum size height and width of the uploaded logo must be : x = 55,y = 200 ");
-                    return false;
-                } 
+                using (System.Drawing.Image image = System.Drawing.Image.FromStream(FileUploadLogo.PostedFile.InputStream))
+                    if (image.Height > 55 || image.Width > 200)
+                    {
+                        Master.DisplayError("Maximum size height and width of the uploaded logo must be : x = 55,y = 200 ");
+                        return false;
+                    } 
             }
             else
             {
@@ -245,6 +244,10 @@ public class Admin_CompanySetup : MyDataPage, System.Web.SessionState.IRequiresS
     {
         try
         {
+            // The stored mail password never goes to the page: an empty password box keeps it.
+            txtEmailPassword.Text = FunctionClassObj.ExecuteScalarString("SELECT Email_Password FROM Company WHERE Company_Id = @p0", FunctionClassObj.StringToInt(lblCompanyId.Text));
+            if (txtPassword.Text == "")
+                txtPassword.Text = txtEmailPassword.Text;
             if (SaveCheck())
             {
                 string SQLString = "UPDATE Company Set Company_Name = '" + txtCompanyName.Text.Trim().Replace("'", "") +

@@ -129,7 +129,7 @@ public partial class Admin_ComplaintSearch : MyDataPage
         }
         if (RbComplaintType.SelectedIndex == 3)
         {
-            strWhere += " AND (Close_Date IS NOT NULL OR Close_Date !='') ";
+            strWhere += " AND (Close_Date IS NOT NULL AND Close_Date !='') ";
         }
 
         // An Engineer_Id above zero counts as assigned, and zero or below counts as unassigned.

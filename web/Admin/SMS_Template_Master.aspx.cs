@@ -170,13 +170,12 @@ public partial class Master_SMS_Template_Master : MyDataPage
                     lblMode.Text = "";
                     lblRowId.Text = "0";
                     lblCurrentPosition.Text = "0";
-                    Master.DisplayError("No record to delete.");
 
                 }
 
                 break;
             case "Save":
-                if (lblEditRight.Text == "False")
+                if (lblEditRight.Text == "False" && lblMode.Text != "Add")
                 {
                     Master.DisplayMessage("Access Denied.");
                     return;
@@ -201,7 +200,6 @@ public partial class Master_SMS_Template_Master : MyDataPage
 
                     AddUserLog("Template : " + Template_Name.Text + " Edited.");
                 }
-                AddUserLog("SMS Template : " + Template_Name.Text + " Edited.");
                 Master.DisplayMessage("Record saved sucessfully!!");
                 
                 currentPosition = FunctionClassObj.ExecuteScalar("SELECT row_no FROM (SELECT *,row_number() Over (Order By " + TableOrderBy + ") AS row_no FROM " + TableName + ") AS " + TableName + " WHERE " + TableOrderBy + " = '" + Template_Name.Text.Trim().Replace("'", "") + "'");
@@ -432,7 +430,7 @@ public partial class Master_SMS_Template_Master : MyDataPage
                             currentPosition = Convert.ToInt32(lblCurrentPosition.Text);
                             GetData();
                             DisplayData();
-                            txtSearch.Focus();
+                            txtSearch1.Focus();
                             return;
                         }
                         if (Search_Opr2.SelectedValue == "Start With")

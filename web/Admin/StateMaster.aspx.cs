@@ -156,11 +156,10 @@ public partial class Master_StateMaster : MyDataPage, IRequiresSessionState
                     lblMode.Text = "";
                     lblRowId.Text = "0";
                     lblCurrentPosition.Text = "0";
-                    Master.DisplayError("No record to delete.");
                 }
                 break;
             case "Save":
-                if (lblEditRight.Text == "False")
+                if (lblEditRight.Text == "False" && lblMode.Text != "Add")
                 {
                     Master.DisplayMessage("Access Denied.");
                     return;
@@ -185,7 +184,6 @@ public partial class Master_StateMaster : MyDataPage, IRequiresSessionState
                     AddUserLog("Status : " + Complain_Status.Text + " Edited.");
 
                 }
-                AddUserLog("Status : " + Complain_Status.Text + " Edited.");
 
                 Master.DisplayMessage(@"Record saved sucessfully!!");
 
@@ -415,7 +413,7 @@ public partial class Master_StateMaster : MyDataPage, IRequiresSessionState
                         currentPosition = Convert.ToInt32(lblCurrentPosition.Text);
                         GetData();
                         DisplayData();
-                        txtSearch.Focus();
+                        txtSearch1.Focus();
                         return;
                     }
                     if (Search_Opr2.SelectedValue == "Start With")

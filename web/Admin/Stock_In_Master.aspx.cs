@@ -256,7 +256,9 @@ public class Master_Stock_In_Master : MyDataPage, System.Web.SessionState.IRequi
                 {
 
                     rowId = Convert.ToInt32(lblRowId.Text);
+                    string storedBranch = StoredBranch();
                     base.MyRefresh(command);
+                    ReverseStock(storedBranch);
                     FunctionClassObj.ExecuteCommand("DELETE FROM Stock_In_Item WHERE Voucher_No=" + lblUniqueId.Text);
                     base.AddUserLog("Stock_In_Date : " + Stock_In_Date.Text + " Deleted.");
                     Master.DisplayMessage("Record deleted successfully!!");
@@ -265,12 +267,11 @@ public class Master_Stock_In_Master : MyDataPage, System.Web.SessionState.IRequi
                         lblMode.Text = "";
                         lblRowId.Text = "0";
                         this.lblCurrentPosition.Text = "0";
-                        Master.DisplayError("No record to delete.");
                     }
                 }
                 break;
             case "Save":
-                if (lblEditRight.Text == "False")
+                if (lblEditRight.Text == "False" && lblMode.Text != "Add")
                 {
                     Master.DisplayMessage("Access Denied.");
                     return;
@@ -284,6 +285,7 @@ public class Master_Stock_In_Master : MyDataPage, System.Web.SessionState.IRequi
 
                     if (!SaveCheck())
                         return;
+                    string storedBranch = StoredBranch();
                     if (lblMode.Text == "Add")
                     {
                         lblUniqueId.Text = FunctionClassObj.ExecuteScalarString("INSERT INTO " + TableName + " (Stock_IN_Date,BR_Code,Net_Amount,Description) VALUES('" + this.FunctionClassObj.DateToMDY(Stock_In_Date.Text.Trim().Replace("'", "")) + "','" + Br_Code.SelectedValue + "','" + this.FunctionClassObj.StringToDecimal(Net_Amount.Text) + "','" + Desc.Text.Trim().Replace("'", "''") + "');SELECT SCOPE_IDENTITY()");
@@ -300,6 +302,7 @@ public class Master_Stock_In_Master : MyDataPage, System.Web.SessionState.IRequi
                         base.AddUserLog("Stock In  : " + Stock_In_Date.Text + " Edited.");
                     }
 
+                    ReverseStock(storedBranch);
                     FunctionClassObj.ExecuteCommand("DELETE FROM Stock_In_Item WHERE Voucher_No=" + lblUniqueId.Text);
                     dtTemp = (DataTable)Session["InItemStock"];
                     base.UpdateDtWithGridView(InItemStock, dtTemp);
@@ -309,7 +312,7 @@ public class Master_Stock_In_Master : MyDataPage, System.Web.SessionState.IRequi
                         {
                             FunctionClassObj.ExecuteCommand("INSERT INTO Stock_In_Item (VOUCHER_NO,Spare_Part_Id,Quantity,Rate,Amount) VALUES ('" + lblUniqueId.Text + "','" + FunctionClassObj.StringToInt(dtTemp.Rows[i]["Spare_Part_Id"].ToString()) + "','" + FunctionClassObj.StringToDecimal(dtTemp.Rows[i]["Quantity"].ToString()) + "','" + FunctionClassObj.StringToDecimal(dtTemp.Rows[i]["Rate"].ToString()) + "','" + FunctionClassObj.StringToDecimal(dtTemp.Rows[i]["Amount"].ToString()) + "')");
 
-                            FunctionClassObj.ExecuteCommand("UPDATE Stock_Master SET QOH =QOH - " + FunctionClassObj.StringToInt(dtTemp.Rows[i]["Old_Quantity"].ToString()) + "+" + FunctionClassObj.StringToInt(dtTemp.Rows[i]["Quantity"].ToString()) + " WHERE BR_CODE=" + Br_Code.SelectedValue.Trim() + " AND Spare_part_ID =" + FunctionClassObj.StringToInt(dtTemp.Rows[i]["Spare_Part_Id"].ToString()));
+                            FunctionClassObj.ExecuteCommand("UPDATE Stock_Master SET QOH =QOH + " + FunctionClassObj.StringToInt(dtTemp.Rows[i]["Quantity"].ToString()) + " WHERE BR_CODE=" + Br_Code.SelectedValue.Trim() + " AND Spare_part_ID =" + FunctionClassObj.StringToInt(dtTemp.Rows[i]["Spare_Part_Id"].ToString()));
 
 
                         }
@@ -375,6 +378,18 @@ public class Master_Stock_In_Master : MyDataPage, System.Web.SessionState.IRequi
             }
         }
         return true;
+    }
+
+    /// <summary>The branch that voucher lblUniqueId is stored under.</summary>
+    private string StoredBranch()
+    {
+        return FunctionClassObj.ExecuteScalarString("SELECT Br_Code FROM Stock_In_Master WHERE Voucher_No = @p0", FunctionClassObj.StringToInt(lblUniqueId.Text));
+    }
+
+    /// <summary>Takes the stored items of voucher lblUniqueId off the stock of branch, before they are replaced or deleted.</summary>
+    private void ReverseStock(string branch)
+    {
+        FunctionClassObj.ExecuteCommand("UPDATE Stock_Master SET QOH = QOH - (SELECT SUM(SI.Quantity) FROM Stock_In_Item SI WHERE SI.Voucher_No = @p0 AND SI.Spare_Part_Id = Stock_Master.Spare_Part_Id) WHERE Br_Code = @p1 AND Spare_Part_Id IN (SELECT Spare_Part_Id FROM Stock_In_Item WHERE Voucher_No = @p0)", FunctionClassObj.StringToInt(lblUniqueId.Text), FunctionClassObj.StringToInt(branch));
     }
     #endregion
 
@@ -572,7 +587,7 @@ public class Master_Stock_In_Master : MyDataPage, System.Web.SessionState.IRequi
                             currentPosition = Convert.ToInt32(this.lblCurrentPosition.Text);
                             GetData();
                             DisplayData();
-                            txtSearch.Focus();
+                            txtSearch1.Focus();
                             return;
                         }
                     }
@@ -694,9 +709,9 @@ public class Master_Stock_In_Master : MyDataPage, System.Web.SessionState.IRequi
             InItemStock.DataBind();
             Net_Amount.Text = dtTemp.Compute("SUM(Amount)", "").ToString();
         }
-        catch
+        catch (Exception ex)
         {
-
+            Master.DisplayError(ex.Message);
         }
     }
     protected void GridView1_RowEditing(object sender, GridViewEditEventArgs e)

@@ -152,12 +152,11 @@ public partial class Master_EngineerMaster : MyDataPage
                         lblMode.Text = "";
                         lblRowId.Text = "0";
                         lblCurrentPosition.Text = "0";
-                        Master.DisplayError("No record to delete.");
                     }
                     break;
                 }
             case "Save":
-                if (lblEditRight.Text == "False")
+                if (lblEditRight.Text == "False" && lblMode.Text != "Add")
                 {
                     Master.DisplayMessage("Access Denied.");
                     return;
@@ -183,7 +182,6 @@ public partial class Master_EngineerMaster : MyDataPage
                         + "' WHERE Engineer_Id = " + Convert.ToInt64(lblUniqueId.Text) + "");
                     AddUserLog("Engineer_Name : " + Engineer_Name.Text + " Edited.");
                 }
-                AddUserLog("Engineer : " + Engineer_Name.Text + " Edited.");
                 Master.DisplayMessage("Record saved sucessfully!!");
                 currentPosition = FunctionClassObj.ExecuteScalar("SELECT row_no FROM (SELECT *,row_number() Over (Order By " +
                     TableOrderBy + ") AS row_no FROM " + TableName + ") AS " + TableName + " WHERE " + TableOrderBy +
@@ -403,7 +401,7 @@ public partial class Master_EngineerMaster : MyDataPage
                         currentPosition = Convert.ToInt32(lblCurrentPosition.Text);
                         GetData();
                         DisplayData();
-                        txtSearch.Focus();
+                        txtSearch1.Focus();
                         return;
                     }
 

@@ -21,10 +21,8 @@ public partial class ReportMasterPage : System.Web.UI.MasterPage
         {
             if (Session["UserId"] == null)
             {
-                // Passing false leaves the response running, so the rest of Page_Load still
-                // executes for a visitor without a session and the page title and logo are still
-                // looked up.
-                Response.Redirect("~/LoginMessage.aspx", false);
+                // Ends the response, so a visitor without a session gets the redirect and none of the page.
+                Response.Redirect("~/LoginMessage.aspx");
             }
             if (Request.UserAgent != null && Request.UserAgent.IndexOf("AppleWebKit") > 0)
             {

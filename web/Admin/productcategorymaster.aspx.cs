@@ -177,13 +177,12 @@ public partial class Master_ProductCategoryMaster : MyDataPage
                     lblMode.Text = "";
                     lblRowId.Text = "0";
                     lblCurrentPosition.Text = "0";
-                    Master.DisplayError("No record to delete.");
                 }
                 break;
 
             case "Save":
 
-                if (lblEditRight.Text == "False")
+                if (lblEditRight.Text == "False" && lblMode.Text != "Add")
                 {
                     Master.DisplayMessage("Access Denied.");
                     return;
@@ -214,11 +213,11 @@ public partial class Master_ProductCategoryMaster : MyDataPage
 
                 for (int i = 0; dtTemp.Rows.Count > i; i++)
                 {
-                    FunctionClassObj.ExecuteCommand("INSERT INTO Escalation_Matrix (Product_Category_Id,Br_Code,No_Of_Days,No_Of_Hours,Email_ID) VALUES ('" + lblUniqueId.Text + "','" + dtTemp.Rows[i]["BR_CODE"].ToString().Replace("'", "''") + "','" + FunctionClassObj.StringToInt(dtTemp.Rows[i]["No_OF_Days"].ToString()) + "','" + FunctionClassObj.StringToInt(dtTemp.Rows[i]["No_OF_Hours"].ToString()) + "','" + dtTemp.Rows[i]["Email_ID"].ToString().Replace("'", "''") + "')");
+                    if (FunctionClassObj.StringToDecimal(dtTemp.Rows[i]["BR_CODE"].ToString()) > 0)
+                        FunctionClassObj.ExecuteCommand("INSERT INTO Escalation_Matrix (Product_Category_Id,Br_Code,No_Of_Days,No_Of_Hours,Email_ID) VALUES ('" + lblUniqueId.Text + "','" + dtTemp.Rows[i]["BR_CODE"].ToString().Replace("'", "''") + "','" + FunctionClassObj.StringToInt(dtTemp.Rows[i]["No_OF_Days"].ToString()) + "','" + FunctionClassObj.StringToInt(dtTemp.Rows[i]["No_OF_Hours"].ToString()) + "','" + dtTemp.Rows[i]["Email_ID"].ToString().Replace("'", "''") + "')");
                 }
-                AddUserLog("Product_Category : " + Product_Category.Text + " Edited.");
                 Master.DisplayMessage("Record saved sucessfully!!");
-                currentPosition = FunctionClassObj.ExecuteScalar("SELECT row_no FROM (SELECT *,row_number() Over (Order By " + TableOrderBy + ") AS row_no FROM " + TableName + ") AS " + TableName + " WHERE " + TableOrderBy + " = '" + Product_Category.Text.Replace("'", "''") + "'");
+                currentPosition = FunctionClassObj.ExecuteScalar("SELECT row_no FROM (SELECT *,row_number() Over (Order By " + TableOrderBy + ") AS row_no FROM " + TableName + ") AS " + TableName + " WHERE " + TableOrderBy + " = '" + Product_Category.Text.Trim().Replace("'", "") + "'");
                 lblCurrentPosition.Text = Convert.ToString(currentPosition);
                 lblMode.Text = "Edit";
                 GetData();
@@ -261,7 +260,7 @@ public partial class Master_ProductCategoryMaster : MyDataPage
             }
         }
 
-        if (FunctionClassObj.CheckExisting(TableName, "Product_Category = '" + Product_Category.Text.Replace("'", "''") + "' ", lblMode.Text, rowId))
+        if (FunctionClassObj.CheckExisting(TableName, "Product_Category = '" + Product_Category.Text.Trim().Replace("'", "") + "' ", lblMode.Text, rowId))
         {
                 Master.DisplayError("Product Category already Exists");
                 Product_Category.Focus();
@@ -489,7 +488,7 @@ public partial class Master_ProductCategoryMaster : MyDataPage
                         currentPosition = Convert.ToInt32(lblCurrentPosition.Text);
                         GetData();
                         DisplayData();
-                        txtSearch.Focus();
+                        txtSearch1.Focus();
                         return;
                     }
 

@@ -180,12 +180,11 @@ public partial class Master_ProductMaster : MyDataPage
                     lblMode.Text = "";
                     lblRowId.Text = "0";
                     lblCurrentPosition.Text = "0";
-                    Master.DisplayError("No record to delete.");
                 }
                 break;
 
             case "Save":
-                if (lblEditRight.Text == "False")
+                if (lblEditRight.Text == "False" && lblMode.Text != "Add")
                 {
                     Master.DisplayMessage("Access Denied.");
                     return;
@@ -209,11 +208,10 @@ public partial class Master_ProductMaster : MyDataPage
                 }
                 if (FileUpload1.HasFile)
                 {
-                    BrowsedFileName = Product_Name.Text.Trim().Replace(" ", "-") + Path.GetExtension(FileUpload1.PostedFile.FileName);
+                    BrowsedFileName = System.Text.RegularExpressions.Regex.Replace(Product_Name.Text.Trim().Replace(" ", "-"), @"[\\/:*?""<>|]|\.\.", "-") + Path.GetExtension(FileUpload1.PostedFile.FileName);
                     FileUpload1.SaveAs(Server.MapPath(@"~/ProductImages/" + BrowsedFileName));
                     FunctionClassObj.ExecuteCommand("UPDATE " + TableName + " SET Product_Image = '~\\ProductImages\\" + BrowsedFileName.Replace("'", "''") + "' WHERE Product_Id =" + lblUniqueId.Text);
                 }
-                AddUserLog("Product : " + Product_Name.Text + " Edited.");
                 Master.DisplayMessage("Record saved sucessfully!!");
                 currentPosition = FunctionClassObj.ExecuteScalar("SELECT row_no FROM (SELECT *,row_number() Over (Order By " + TableOrderBy + ") AS row_no FROM " + TableName + ") AS " + TableName + " WHERE " + TableOrderBy + " = '" + Product_Name.Text.Trim().Replace("'", "") + "'");
                 lblCurrentPosition.Text = Convert.ToString(currentPosition);
@@ -263,6 +261,11 @@ public partial class Master_ProductMaster : MyDataPage
         {
             Master.DisplayError("Product Name already Exists");
             Product_Name.Focus();
+            return false;
+        }
+        if (FileUpload1.HasFile && Array.IndexOf(new[] { ".jpg", ".jpeg", ".gif", ".png", ".bmp" }, Path.GetExtension(FileUpload1.PostedFile.FileName).ToLowerInvariant()) < 0)
+        {
+            Master.DisplayError("Only image files are allowed for Product Image.");
             return false;
         }
         return true;
@@ -464,7 +467,7 @@ public partial class Master_ProductMaster : MyDataPage
                         currentPosition = Convert.ToInt32(lblCurrentPosition.Text);
                         GetData();
                         DisplayData();
-                        txtSearch.Focus();
+                        txtSearch1.Focus();
                         return;
                     }
                     if (Search_Opr2.SelectedValue == "Start With")

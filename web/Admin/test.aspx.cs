@@ -11,12 +11,14 @@ public partial class Admin_Test : MyDataPage
 {
     protected void Page_Load(object sender, EventArgs e)
     {
-        // Runs on every request, postbacks included, so the list is rebound each time and a
-        // selection made before a postback is lost before event handlers read it.
-        ListBox1.DataSource = FunctionClassObj.GetData("SELECT BR_CODE,BRANCH_NAME FROM BRANCH");
-        ListBox1.DataTextField = "BRANCH_NAME";
-        ListBox1.DataValueField = "BR_CODE";
-        ListBox1.DataBind();
+        // Bound on the first request only, so a selection made before a postback is kept.
+        if (!IsPostBack)
+        {
+            ListBox1.DataSource = FunctionClassObj.GetData("SELECT BR_CODE,BRANCH_NAME FROM BRANCH");
+            ListBox1.DataTextField = "BRANCH_NAME";
+            ListBox1.DataValueField = "BR_CODE";
+            ListBox1.DataBind();
+        }
 
         Grid1.DataSource = FunctionClassObj.GetData("select * from user_log");
         Grid1.DataBind();
