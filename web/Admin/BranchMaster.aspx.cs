@@ -155,7 +155,7 @@ public partial class Admin_BranchMaster : MyDataPage
                 }
                 break;
             case "Save":
-                if (lblEditRight.Text == "False" && lblMode.Text != "Add")
+                if (lblEditRight.Text == "False")
                 {
                     Master.DisplayMessage("Access Denied.");
                     return;

@@ -239,7 +239,7 @@ public partial class Master_ClientMaster : MyDataPage, System.Web.SessionState.I
                 break;
 
             case "Save":
-                if (lblEditRight.Text == "False" && lblMode.Text != "Add")
+                if (lblEditRight.Text == "False")
                 {
                     Master.DisplayMessage("Access Denied.");
                     return;

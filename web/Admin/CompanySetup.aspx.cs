@@ -151,7 +151,7 @@ public class Admin_CompanySetup : MyDataPage, System.Web.SessionState.IRequiresS
     {
         if (txtEmailId.Text.ToLower() != txtOldEMailId.Text.ToLower()
             || txtEmailServer.Text.ToLower() != txtoldEmailServer.Text.ToLower()
-            || txtPassword.Text != txtEmailPassword.Text 
+            || txtPassword.Text.ToLower() != txtEmailPassword.Text.ToLower() 
             || SMTP_Port.Text.ToLower() != OldSMTP_Port.Text.Trim().ToLower())
         {
             if (FunctionClassObj.SendMail(txtEmailId.Text.Replace("'", ""), 

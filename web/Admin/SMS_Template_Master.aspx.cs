@@ -175,7 +175,7 @@ public partial class Master_SMS_Template_Master : MyDataPage
 
                 break;
             case "Save":
-                if (lblEditRight.Text == "False" && lblMode.Text != "Add")
+                if (lblEditRight.Text == "False")
                 {
                     Master.DisplayMessage("Access Denied.");
                     return;

@@ -159,7 +159,7 @@ public partial class Master_StateMaster : MyDataPage, IRequiresSessionState
                 }
                 break;
             case "Save":
-                if (lblEditRight.Text == "False" && lblMode.Text != "Add")
+                if (lblEditRight.Text == "False")
                 {
                     Master.DisplayMessage("Access Denied.");
                     return;

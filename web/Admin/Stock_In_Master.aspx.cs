@@ -271,7 +271,7 @@ public class Master_Stock_In_Master : MyDataPage, System.Web.SessionState.IRequi
                 }
                 break;
             case "Save":
-                if (lblEditRight.Text == "False" && lblMode.Text != "Add")
+                if (lblEditRight.Text == "False")
                 {
                     Master.DisplayMessage("Access Denied.");
                     return;

@@ -156,7 +156,7 @@ public partial class Master_EngineerMaster : MyDataPage
                     break;
                 }
             case "Save":
-                if (lblEditRight.Text == "False" && lblMode.Text != "Add")
+                if (lblEditRight.Text == "False")
                 {
                     Master.DisplayMessage("Access Denied.");
                     return;

@@ -182,7 +182,7 @@ public partial class Master_ProductCategoryMaster : MyDataPage
 
             case "Save":
 
-                if (lblEditRight.Text == "False" && lblMode.Text != "Add")
+                if (lblEditRight.Text == "False")
                 {
                     Master.DisplayMessage("Access Denied.");
                     return;

@@ -184,7 +184,7 @@ public partial class Master_ProductMaster : MyDataPage
                 break;
 
             case "Save":
-                if (lblEditRight.Text == "False" && lblMode.Text != "Add")
+                if (lblEditRight.Text == "False")
                 {
                     Master.DisplayMessage("Access Denied.");
                     return;
