@@ -783,7 +783,7 @@ public class Master_Stock_In_Master : MyDataPage, System.Web.SessionState.IRequi
     [WebMethod]
     public static string[] GetCompletionList(string prefixText, int count, string contextKey)
     {
-        FunciotnClass FunctionClassObj = new FunciotnClass();
+        FunctionClass FunctionClassObj = new FunctionClass();
         MyDataPage MyDataPageObj = new MyDataPage();
         System.Data.DataTable dtRecord = new System.Data.DataTable();
         string safePrefix = (prefixText ?? string.Empty).Replace("'", "''");

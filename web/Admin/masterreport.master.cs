@@ -10,7 +10,7 @@ using System.IO;
 
 public partial class ReportMasterPage : System.Web.UI.MasterPage
 {
-    FunciotnClass functionClassObj = new FunciotnClass();
+    FunctionClass functionClassObj = new FunctionClass();
     DataTable dtTemp = new DataTable();
 
     string sqlString = "";

@@ -9,7 +9,7 @@ public class MenuControl_MenuControl : System.Web.UI.UserControl
 {
     protected EO.Web.Menu Menu1;
     private DataTable dtTemp;
-    private FunciotnClass FunciotnClassObj = new FunciotnClass();
+    private FunctionClass FunctionClassObj = new FunctionClass();
 
     protected void Page_Load(object sender, EventArgs e)
     {
@@ -17,12 +17,12 @@ public class MenuControl_MenuControl : System.Web.UI.UserControl
         // rows open.
         if (Convert.ToString(Session["UserId"]) == "1")
         {
-            dtTemp = FunciotnClassObj.GetData("SELECT Menu_Type,Menu_Name,'../Admin/'+Form_Url Form_Url FROM Menu_Master WHERE Show_In_Menu =1 ORDER BY Sub_Menu_Type,Order_No");
+            dtTemp = FunctionClassObj.GetData("SELECT Menu_Type,Menu_Name,'../Admin/'+Form_Url Form_Url FROM Menu_Master WHERE Show_In_Menu =1 ORDER BY Sub_Menu_Type,Order_No");
         }
         else
         {
             // Quotes are doubled so the session value stays one SQL string literal.
-            dtTemp = FunciotnClassObj.GetData("SELECT Menu_Type,Menu_Name ,'../Admin/'+Form_Url Form_Url FROM Rights_Master JOIN Menu_Master ON Rights_Master.Form_Id = Menu_Master.Form_Id WHERE Form_Open = 1 AND Show_In_Menu =1 AND User_Id = '" + Convert.ToString(Session["UserId"]).Replace("'", "''") + "' ORDER BY Sub_Menu_Type,Order_No");
+            dtTemp = FunctionClassObj.GetData("SELECT Menu_Type,Menu_Name ,'../Admin/'+Form_Url Form_Url FROM Rights_Master JOIN Menu_Master ON Rights_Master.Form_Id = Menu_Master.Form_Id WHERE Form_Open = 1 AND Show_In_Menu =1 AND User_Id = '" + Convert.ToString(Session["UserId"]).Replace("'", "''") + "' ORDER BY Sub_Menu_Type,Order_No");
         }
 
         Menu1.DataSource = dtTemp;

@@ -13,7 +13,7 @@ using System.Web.UI.WebControls;
 /// so the same code runs on whichever provider web.config names. Values passed in args bind to
 /// @p0, @p1, ... in the SQL text.
 /// </summary>
-public class FunciotnClass
+public class FunctionClass
 {
     private static readonly string[] ScreenDateFormats = { "dd/MM/yyyy", "d/M/yyyy", "dd/MM/yyyy HH:mm:ss", "dd-MM-yyyy" };
 
