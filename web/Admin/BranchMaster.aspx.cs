@@ -436,7 +436,6 @@ public partial class Admin_BranchMaster : MyDataPage
         try
         {
             string strFields = string.Empty;
-            int c = 0;
             for (int i = 0; i < ddSearch.Items.Count; i++)
             {
                 if (ddSearch.Items[i].Value != "--Select--")
@@ -449,7 +448,6 @@ public partial class Admin_BranchMaster : MyDataPage
                     {
                         strFields = strFields + ", " + ddSearch.Items[i].Value.Substring(1) + " AS [" + ddSearch.Items[i].Text + "]";
                     }
-                    c += 1;
                 }
             }
             string strCommand = "SELECT * FROM (SELECT row_number() OVER (ORDER BY " + TableOrderBy + ") SrNo, "
@@ -484,7 +482,7 @@ public partial class Admin_BranchMaster : MyDataPage
                 {
                     strCommand = strCommand + Search_Opr1.SelectedValue + " '" + txtSearch.Text.Trim().Replace("'","") + "' ";
                 }
-                if (ddSearch1.SelectedValue.ToString() != "--Select--")
+                if (ddSearch1.SelectedValue != "--Select--")
                 {
                     strCommand = strCommand + RadioButtonList1.SelectedValue + " [" + ddSearch1.SelectedItem.Text + "]";
 

@@ -525,7 +525,6 @@ public partial class Master_ClientMaster : MyDataPage, System.Web.SessionState.I
         {
             // Create SELECT command for MAIN Table
             string mysqlColumnNames = string.Empty;
-            int counter = 0;
             for (int index = 0; index < ddSearch.Items.Count; index++)
             {
                 if (ddSearch.Items[index].Value != "--Select--")
@@ -538,7 +537,6 @@ public partial class Master_ClientMaster : MyDataPage, System.Web.SessionState.I
                     {
                         mysqlColumnNames = mysqlColumnNames + ", " + ddSearch.Items[index].Value.Substring(1) + " AS [" + ddSearch.Items[index].Text + "]";
                     }
-                    counter = counter + 1;
                 }
             }
             string mysqlselect = "SELECT * FROM (SELECT row_number() OVER (ORDER BY " + TableOrderBy + ") SrNo, " + mysqlColumnNames + " FROM " + TableName + ") " + TableName;
@@ -577,7 +575,7 @@ public partial class Master_ClientMaster : MyDataPage, System.Web.SessionState.I
                     mysqlselect = mysqlselect + Search_Opr1.SelectedValue + " '" + txtSearch.Text.Trim().Replace("'", "") + "' ";
                 }
 
-                if (ddSearch1.SelectedValue.ToString() != "--Select--")
+                if (ddSearch1.SelectedValue != "--Select--")
                 {
                     mysqlselect = mysqlselect + RadioButtonList1.SelectedValue + " [" + ddSearch1.SelectedItem.Text + "]";
 

@@ -165,7 +165,7 @@ public partial class Admin_ComplaintSearch : MyDataPage
         {
             // CommandName holds the row's 1-based SR_NO, so subtracting 1 gives the GridView row
             // index. This only holds while the grid shows rows in the order they were numbered.
-            DropDownList ddlEngineer = (DropDownList)GridView1.Rows[FunctionClassObj.StringToInt(lnkComplaint.CommandName.ToString()) - 1].FindControl("Engineer_Id");
+            DropDownList ddlEngineer = (DropDownList)GridView1.Rows[FunctionClassObj.StringToInt(lnkComplaint.CommandName) - 1].FindControl("Engineer_Id");
 
 
 

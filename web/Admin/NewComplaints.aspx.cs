@@ -18,9 +18,9 @@ public partial class Admin_NewComplaints : MyDataPage
             FunctionClassObj.BindDropDown(ref Complain_Status, "SELECT Complain_Status_ID,Complain_Status FROM Complain_Status_MASTER ORDER BY 2");
             FunctionClassObj.BindDropDown(ref Log_Status, "SELECT Complain_Status_ID,Complain_Status FROM Complain_Status_MASTER ORDER BY 2");
             FunctionClassObj.BindDropDown(ref Complain_Type, "SELECT Complain_Type_ID,Complain_Type FROM Complain_Type_MASTER ORDER BY 2");
-            if (Request.QueryString["ComplainID"] != null && Request.QueryString["ComplainID"].ToString() != "")
+            if (Request.QueryString["ComplainID"] != null && Request.QueryString["ComplainID"] != "")
             {
-                lblComplainId.Text = Request.QueryString["ComplainId"].ToString();
+                lblComplainId.Text = Request.QueryString["ComplainId"];
                 GetLog();
                 DisplayData();
             }

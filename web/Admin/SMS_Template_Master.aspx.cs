@@ -369,7 +369,6 @@ public partial class Master_SMS_Template_Master : MyDataPage
         try
         {
             string columnNames = string.Empty;
-            int columnCount = 0;
             for (int i = 0; i < ddSearch.Items.Count; i++)
             {
                 if (ddSearch.Items[i].Value != "--Select--")
@@ -382,7 +381,6 @@ public partial class Master_SMS_Template_Master : MyDataPage
                     {
                         columnNames = columnNames + ", " + ddSearch.Items[i].Value.Substring(1) + " AS [" + ddSearch.Items[i].Text + "]";
                     }
-                    columnCount++;
                 }
             }
             string Comm = "SELECT * FROM (SELECT row_number() OVER (ORDER BY " + TableOrderBy + ") SrNo, " + columnNames + " FROM " + TableName + ") " + TableName;
@@ -420,7 +418,7 @@ public partial class Master_SMS_Template_Master : MyDataPage
                         Comm = Comm + Search_Opr1.SelectedValue + " '" + txtSearch.Text.Trim().Replace("'", "") + "' ";
                     }
 
-                    if (ddSearch1.SelectedValue.ToString() != "--Select--")
+                    if (ddSearch1.SelectedValue != "--Select--")
                     {
                         Comm = Comm + RadioButtonList1.SelectedValue + " [" + ddSearch1.SelectedItem.Text + "]";
                         if (ddSearch1.SelectedValue.Substring(0, 1) == "n" && (FunctionClassObj.IsDecimal(txtSearch1.Text.Trim()) == false))
@@ -505,12 +503,12 @@ public partial class Master_SMS_Template_Master : MyDataPage
         Session["PrintMe"] = stringWrite.ToString();
         ScriptManager.RegisterClientScriptBlock(this, GetType(), "", "PrintOpen()", true);
     }
-    protected new void printExcel_Click(object sender, ImageClickEventArgs e)
+    protected void printExcel_Click(object sender, ImageClickEventArgs e)
     {
         dgvSearchGrid.Columns[0].Visible = false;
         ExportData(dgvSearchGrid, "Template.xls", "Excel");
     }
-    protected new void printWord_Click(object sender, ImageClickEventArgs e)
+    protected void printWord_Click(object sender, ImageClickEventArgs e)
     {
         dgvSearchGrid.Columns[0].Visible = false;
         ExportData(dgvSearchGrid, "Template.doc", "Word");

@@ -366,16 +366,14 @@ public partial class Master_StateMaster : MyDataPage, IRequiresSessionState
         {
             #region Set Parameter for Search
             string Param1 = string.Empty;
-            int Param_Cnt = 0;
             for (int i = 0; i < ddSearch.Items.Count; i++)
             {
                 if (ddSearch.Items[i].Value != "--Select--")
                 {
                     if (Param1 == string.Empty)
-                        Param1 = (ddSearch.Items[i].Value).Substring(1) + " AS [" + ddSearch.Items[i].Text + "]";
+                        Param1 = ddSearch.Items[i].Value.Substring(1) + " AS [" + ddSearch.Items[i].Text + "]";
                     else
-                        Param1 = Param1 + ", " + (ddSearch.Items[i].Value).Substring(1) + " AS [" + ddSearch.Items[i].Text + "]";
-                    Param_Cnt = Param_Cnt + 1;
+                        Param1 = Param1 + ", " + ddSearch.Items[i].Value.Substring(1) + " AS [" + ddSearch.Items[i].Text + "]";
                 }
             }
             #endregion
@@ -403,7 +401,7 @@ public partial class Master_StateMaster : MyDataPage, IRequiresSessionState
                     SQuery = SQuery + " " + Search_Opr1.SelectedValue + " '" + txtSearch.Text.Trim().Replace("'", "") + "' ";
 
                 #region Seacrh2
-                if (ddSearch1.SelectedValue.ToString() != "--Select--")
+                if (ddSearch1.SelectedValue != "--Select--")
                 {
 
                     SQuery = SQuery + " " + RadioButtonList1.SelectedValue + " [" + ddSearch1.SelectedItem.Text + "]";

@@ -131,8 +131,8 @@ public class Master_Stock_In_Master : MyDataPage, System.Web.SessionState.IRequi
         if (dtMain.Rows.Count > 0)
         {
             lblUniqueId.Text = dtMain.Rows[0]["Voucher_No"].ToString();
-            Stock_In_Date.Text = FunctionClassObj.DateToMDYDate(dtMain.Rows[0]["Stock_In_Date"].ToString()); ;
-            Net_Amount.Text = dtMain.Rows[0]["Net_Amount"].ToString(); ;
+            Stock_In_Date.Text = FunctionClassObj.DateToMDYDate(dtMain.Rows[0]["Stock_In_Date"].ToString());
+            Net_Amount.Text = dtMain.Rows[0]["Net_Amount"].ToString();
             Desc.Text = dtMain.Rows[0]["Description"].ToString();
             FunctionClassObj.SelectValue(ref Br_Code, dtMain.Rows[0]["Br_Code"].ToString().Trim());
             lblRowId.Text = dtMain.Rows[0]["row_id"].ToString();
@@ -520,7 +520,6 @@ public class Master_Stock_In_Master : MyDataPage, System.Web.SessionState.IRequi
         try
         {
             string coulumnNames = string.Empty;
-            int ddlCount = 0;
             for (int i = 0; i < ddSearch.Items.Count; i++)
             {
                 if (ddSearch.Items[i].Value != "--Select--")
@@ -533,7 +532,6 @@ public class Master_Stock_In_Master : MyDataPage, System.Web.SessionState.IRequi
                     {
                         coulumnNames = coulumnNames + ", " + ddSearch.Items[i].Value.Substring(1) + " AS [" + ddSearch.Items[i].Text + "]";
                     }
-                    ddlCount++;
                 }
             }
 
@@ -576,7 +574,7 @@ public class Master_Stock_In_Master : MyDataPage, System.Web.SessionState.IRequi
 
 
 
-                if (ddSearch1.SelectedValue.ToString() != "--Select--")
+                if (ddSearch1.SelectedValue != "--Select--")
                 {
                     Query = Query + RadioButtonList1.SelectedValue + " [" + ddSearch1.SelectedItem.Text + "]";
                     if (ddSearch1.SelectedValue.Substring(0, 1) == "n")
@@ -691,8 +689,7 @@ public class Master_Stock_In_Master : MyDataPage, System.Web.SessionState.IRequi
                     {
                         dtTemp.Rows[i]["Spare_Part_Id"] = dt1.Rows[0]["Spare_Part_Id"];
                         dtTemp.Rows[i]["Rate"] = dt1.Rows[0]["Spare_part_Price"];
-                        dtTemp.Rows[i]["Quantity"] = dtTemp.Rows[i]["Quantity"];
-                        dtTemp.Rows[i]["Amount"] = FunctionClassObj.StringToDecimal(dtTemp.Rows[i]["Quantity"].ToString()) * FunctionClassObj.StringToDecimal(dt1.Rows[0]["Spare_part_Price"].ToString()); ;
+                        dtTemp.Rows[i]["Amount"] = FunctionClassObj.StringToDecimal(dtTemp.Rows[i]["Quantity"].ToString()) * FunctionClassObj.StringToDecimal(dt1.Rows[0]["Spare_part_Price"].ToString());
                         dtTemp.Rows[i]["Spare_Part_Code_Old"] = dt1.Rows[0]["Spare_Part_Code"].ToString();
                     }
                     else
@@ -784,8 +781,7 @@ public class Master_Stock_In_Master : MyDataPage, System.Web.SessionState.IRequi
     public static string[] GetCompletionList(string prefixText, int count, string contextKey)
     {
         FunctionClass FunctionClassObj = new FunctionClass();
-        MyDataPage MyDataPageObj = new MyDataPage();
-        System.Data.DataTable dtRecord = new System.Data.DataTable();
+        DataTable dtRecord;
         string safePrefix = (prefixText ?? string.Empty).Replace("'", "''");
         if (prefixText.Length < 4)
         {

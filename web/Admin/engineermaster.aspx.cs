@@ -345,7 +345,6 @@ public partial class Master_EngineerMaster : MyDataPage
         try
         {
             string fieldsName1 = string.Empty;
-            int srnocol = 0;
             for (int i = 0; i < ddSearch.Items.Count; i++)
             {
                 if (ddSearch.Items[i].Value != "--Select--")
@@ -358,7 +357,6 @@ public partial class Master_EngineerMaster : MyDataPage
                     {
                         fieldsName1 += ", " + ddSearch.Items[i].Value.Substring(1) + " AS [" + ddSearch.Items[i].Text + "]";
                     }
-                    srnocol = srnocol + 1;
                 }
             }
             string commandText = @"SELECT * FROM (SELECT row_number() OVER (ORDER BY " + TableOrderBy + ") SrNo, " + fieldsName1 + " FROM " + TableName + ") " + TableName + "";
@@ -392,7 +390,7 @@ public partial class Master_EngineerMaster : MyDataPage
                     commandText = commandText + Search_Opr1.SelectedValue + " '" + txtSearch.Text.Trim().Replace("'", "") + "' ";
                 }
 
-                if (ddSearch1.SelectedValue.ToString() != "--Select--")
+                if (ddSearch1.SelectedValue != "--Select--")
                 {
                     commandText = commandText + " " + RadioButtonList1.SelectedValue + " [" + ddSearch1.SelectedItem.Text + "]";
                     if (ddSearch1.SelectedValue.Substring(0, 1) == "n" && !(FunctionClassObj.IsDecimal(txtSearch1.Text.Trim())))

@@ -11,9 +11,6 @@ using System.IO;
 public partial class ReportMasterPage : System.Web.UI.MasterPage
 {
     FunctionClass functionClassObj = new FunctionClass();
-    DataTable dtTemp = new DataTable();
-
-    string sqlString = "";
 
 
     protected void Page_Load(object sender, EventArgs e)

@@ -428,7 +428,6 @@ public partial class Master_ProductCategoryMaster : MyDataPage
         {
             string q = string.Empty;
             string strQuery;
-            int ColCount = 0;
 
             for (int index = 0; index < ddSearch.Items.Count; index++)
             {
@@ -442,7 +441,6 @@ public partial class Master_ProductCategoryMaster : MyDataPage
                     {
                         q = q + ", " + ddSearch.Items[index].Value.Substring(1) + " AS [" + ddSearch.Items[index].Text + "]";
                     }
-                    ColCount += 1;
                 }
             }
             strQuery = "SELECT * FROM (SELECT row_number() OVER (ORDER BY " + TableOrderBy + ") SrNo, " + q + " FROM " + TableName + ") " + TableName + "";
@@ -478,7 +476,7 @@ public partial class Master_ProductCategoryMaster : MyDataPage
                     strQuery = strQuery + " " + Search_Opr1.SelectedValue + " '" + txtSearch.Text.Trim().Replace("'", "") + "' ";
                 }
 
-                if (ddSearch1.SelectedValue.ToString() != "--Select--")
+                if (ddSearch1.SelectedValue != "--Select--")
                 {
                     strQuery = strQuery + " " + RadioButtonList1.SelectedValue + " [" + ddSearch1.SelectedItem.Text + "]";
 

@@ -409,7 +409,6 @@ public partial class Master_ProductMaster : MyDataPage
         try
         {
             string Columns = string.Empty;
-            int cnt = 0;
             for (int lc = 0; lc < ddSearch.Items.Count; lc++)
             {
                 if (ddSearch.Items[lc].Value != "--Select--")
@@ -422,7 +421,6 @@ public partial class Master_ProductMaster : MyDataPage
                     {
                         Columns += ", " + ddSearch.Items[lc].Value.Substring(1) + " AS [" + ddSearch.Items[lc].Text + "]";
                     }
-                    cnt++;
                 }
             }
 
@@ -457,7 +455,7 @@ public partial class Master_ProductMaster : MyDataPage
                     Query += Search_Opr1.SelectedValue + " '" + txtSearch.Text.Trim().Replace("'", "") + "' ";
                 }
 
-                if (ddSearch1.SelectedValue.ToString() != "--Select--")
+                if (ddSearch1.SelectedValue != "--Select--")
                 {
                     Query += RadioButtonList1.SelectedValue + " [" + ddSearch1.SelectedItem.Text + "]";
 
