@@ -366,40 +366,40 @@ public partial class Admin_BranchMaster : MyDataPage
     }
     protected void lnkNew_Click(object sender, EventArgs e)
     {
-        LinkButton l1 = (LinkButton)sender;
-        if (l1.ID == lnkNew.ID)
+        LinkButton lnk = (LinkButton)sender;
+        if (lnk.ID == lnkNew.ID)
         {
             MyButtonClick("Add");
         }
-        if (l1.ID == lnkSave.ID)
+        if (lnk.ID == lnkSave.ID)
         {
             MyButtonClick("Save");
         }
-        if (l1.ID == lnkCancel.ID)
+        if (lnk.ID == lnkCancel.ID)
         {
             MyButtonClick("Cancel");
         }
-        if (l1.ID == lnkDelete.ID)
+        if (lnk.ID == lnkDelete.ID)
         {
             MyButtonClick("Delete");
         }
-        if (l1.ID == lnkFirst.ID)
+        if (lnk.ID == lnkFirst.ID)
         {
             MyButtonClick("First");
         }
-        if (l1.ID == lnkPrevious.ID)
+        if (lnk.ID == lnkPrevious.ID)
         {
             MyButtonClick("Previous");
         }
-        if (l1.ID == lnkNext.ID)
+        if (lnk.ID == lnkNext.ID)
         {
             MyButtonClick("Next");
         }
-        if (l1.ID == lnkLast.ID)
+        if (lnk.ID == lnkLast.ID)
         {
             MyButtonClick("Last");
         }
-        if (l1.ID == lnkSearch.ID)
+        if (lnk.ID == lnkSearch.ID)
         {
             if (Panel2.Visible)
             {
@@ -435,26 +435,26 @@ public partial class Admin_BranchMaster : MyDataPage
     {
         try
         {
-            string strFields = string.Empty;
+            string columnNames = string.Empty;
             for (int i = 0; i < ddSearch.Items.Count; i++)
             {
                 if (ddSearch.Items[i].Value != "--Select--")
                 {
-                    if (strFields == string.Empty)
+                    if (columnNames == string.Empty)
                     {
-                        strFields = ddSearch.Items[i].Value.Substring(1) + " AS [" + ddSearch.Items[i].Text + "]";
+                        columnNames = ddSearch.Items[i].Value.Substring(1) + " AS [" + ddSearch.Items[i].Text + "]";
                     }
                     else
                     {
-                        strFields = strFields + ", " + ddSearch.Items[i].Value.Substring(1) + " AS [" + ddSearch.Items[i].Text + "]";
+                        columnNames = columnNames + ", " + ddSearch.Items[i].Value.Substring(1) + " AS [" + ddSearch.Items[i].Text + "]";
                     }
                 }
             }
-            string strCommand = "SELECT * FROM (SELECT row_number() OVER (ORDER BY " + TableOrderBy + ") SrNo, "
-                                        + strFields + " FROM " + TableName + ") " + TableName;
+            string query = "SELECT * FROM (SELECT row_number() OVER (ORDER BY " + TableOrderBy + ") SrNo, "
+                                        + columnNames + " FROM " + TableName + ") " + TableName;
             if (txtSearch.Text != string.Empty && ddSearch.SelectedValue != "--Select--")
             {
-                strCommand = strCommand + " WHERE [" + ddSearch.SelectedItem.Text + "]";
+                query = query + " WHERE [" + ddSearch.SelectedItem.Text + "]";
 
                 if (ddSearch.SelectedValue.Substring(0, 1) == "n" &&
                    !FunctionClassObj.IsDecimal(txtSearch.Text.Trim()))
@@ -468,23 +468,23 @@ public partial class Admin_BranchMaster : MyDataPage
                 }
                 if (Search_Opr1.SelectedValue == "Start With")
                 {
-                    strCommand = strCommand + " Like '" + txtSearch.Text.Trim().Replace("'", "") + "%' ";
+                    query = query + " Like '" + txtSearch.Text.Trim().Replace("'", "") + "%' ";
                 }
                 else if (Search_Opr1.SelectedValue == "End With")
                 {
-                    strCommand = strCommand + " Like '%" + txtSearch.Text.Trim().Replace("'", "") + "' ";
+                    query = query + " Like '%" + txtSearch.Text.Trim().Replace("'", "") + "' ";
                 }
                 else if (Search_Opr1.SelectedValue == "Like")
                 {
-                    strCommand = strCommand + " Like '%" + txtSearch.Text.Trim().Replace("'", "") + "%' ";
+                    query = query + " Like '%" + txtSearch.Text.Trim().Replace("'", "") + "%' ";
                 }
                 else
                 {
-                    strCommand = strCommand + Search_Opr1.SelectedValue + " '" + txtSearch.Text.Trim().Replace("'","") + "' ";
+                    query = query + Search_Opr1.SelectedValue + " '" + txtSearch.Text.Trim().Replace("'","") + "' ";
                 }
                 if (ddSearch1.SelectedValue != "--Select--")
                 {
-                    strCommand = strCommand + RadioButtonList1.SelectedValue + " [" + ddSearch1.SelectedItem.Text + "]";
+                    query = query + RadioButtonList1.SelectedValue + " [" + ddSearch1.SelectedItem.Text + "]";
 
                     if (ddSearch1.SelectedValue.Substring(0, 1) == "n" &&
                        !FunctionClassObj.IsDecimal(txtSearch1.Text.Trim()))
@@ -498,23 +498,23 @@ public partial class Admin_BranchMaster : MyDataPage
                     }
                     if (Search_Opr2.SelectedValue == "Start With")
                     {
-                        strCommand = strCommand + " Like '" + txtSearch1.Text.Trim().Replace("'", "") + "%' ";
+                        query = query + " Like '" + txtSearch1.Text.Trim().Replace("'", "") + "%' ";
                     }
                     else if (Search_Opr2.SelectedValue == "End With")
                     {
-                        strCommand = strCommand + " Like '%" + txtSearch1.Text.Trim().Replace("'", "") + "' ";
+                        query = query + " Like '%" + txtSearch1.Text.Trim().Replace("'", "") + "' ";
                     }
                     else if (Search_Opr2.SelectedValue == "Like")
                     {
-                        strCommand = strCommand + " Like '%" + txtSearch1.Text.Trim().Replace("'", "") + "%' ";
+                        query = query + " Like '%" + txtSearch1.Text.Trim().Replace("'", "") + "%' ";
                     }
                     else
                     {
-                        strCommand = strCommand + Search_Opr2.SelectedValue + " '" + txtSearch1.Text.Trim().Replace("'", "") + "' ";
+                        query = query + Search_Opr2.SelectedValue + " '" + txtSearch1.Text.Trim().Replace("'", "") + "' ";
                     }
                 }
             }
-            dtTemp = FunctionClassObj.GetData(strCommand);
+            dtTemp = FunctionClassObj.GetData(query);
             if (dtTemp.Rows.Count == 0)
             {
                 Master.DisplayError("No Record Found.");
@@ -621,10 +621,10 @@ public partial class Admin_BranchMaster : MyDataPage
     protected void printButton_Click(object sender, ImageClickEventArgs e)
     {
         dgvSearchGrid.Columns[0].Visible = false;
-        StringWriter sw = new StringWriter();
-        HtmlTextWriter hw = new HtmlTextWriter(sw);
-        dgvSearchGrid.RenderControl(hw);
-        Session["PrintMe"] = sw.ToString();
+        StringWriter stringWrite = new StringWriter();
+        HtmlTextWriter htmlWrite = new HtmlTextWriter(stringWrite);
+        dgvSearchGrid.RenderControl(htmlWrite);
+        Session["PrintMe"] = stringWrite.ToString();
         ScriptManager.RegisterClientScriptBlock(this, GetType(), "", "PrintOpen()", true);
     }
     protected void printExcel_Click(object sender, ImageClickEventArgs e)

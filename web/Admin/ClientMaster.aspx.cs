@@ -438,42 +438,42 @@ public partial class Master_ClientMaster : MyDataPage, System.Web.SessionState.I
     protected void lnkNew_Click(object sender, EventArgs e)
     {
 
-        LinkButton lnkBTN = (LinkButton)sender;
+        LinkButton lnk = (LinkButton)sender;
 
-        if (lnkBTN.ID == lnkNew.ID)
+        if (lnk.ID == lnkNew.ID)
         {
             MyButtonClick("Add");
         }
-        if (lnkBTN.ID == lnkSave.ID)
+        if (lnk.ID == lnkSave.ID)
         {
             MyButtonClick("Save");
         }
 
-        if (lnkBTN.ID == lnkCancel.ID)
+        if (lnk.ID == lnkCancel.ID)
         {
             MyButtonClick("Cancel");
         }
-        if (lnkBTN.ID == lnkDelete.ID)
+        if (lnk.ID == lnkDelete.ID)
         {
             MyButtonClick("Delete");
         }
-        if (lnkBTN.ID == lnkFirst.ID)
+        if (lnk.ID == lnkFirst.ID)
         {
             MyButtonClick("First");
         }
-        if (lnkBTN.ID == lnkPrevious.ID)
+        if (lnk.ID == lnkPrevious.ID)
         {
             MyButtonClick("Previous");
         }
-        if (lnkBTN.ID == lnkNext.ID)
+        if (lnk.ID == lnkNext.ID)
         {
             MyButtonClick("Next");
         }
-        if (lnkBTN.ID == lnkLast.ID)
+        if (lnk.ID == lnkLast.ID)
         {
             MyButtonClick("Last");
         }
-        if (lnkBTN.ID == lnkSearch.ID)
+        if (lnk.ID == lnkSearch.ID)
         {
             if (Panel2.Visible == true)
             {
@@ -524,26 +524,26 @@ public partial class Master_ClientMaster : MyDataPage, System.Web.SessionState.I
         try
         {
             // Create SELECT command for MAIN Table
-            string mysqlColumnNames = string.Empty;
+            string columnNames = string.Empty;
             for (int index = 0; index < ddSearch.Items.Count; index++)
             {
                 if (ddSearch.Items[index].Value != "--Select--")
                 {
-                    if (mysqlColumnNames == string.Empty)
+                    if (columnNames == string.Empty)
                     {
-                        mysqlColumnNames = ddSearch.Items[index].Value.Substring(1) + " AS [" + ddSearch.Items[index].Text + "]";
+                        columnNames = ddSearch.Items[index].Value.Substring(1) + " AS [" + ddSearch.Items[index].Text + "]";
                     }
                     else
                     {
-                        mysqlColumnNames = mysqlColumnNames + ", " + ddSearch.Items[index].Value.Substring(1) + " AS [" + ddSearch.Items[index].Text + "]";
+                        columnNames = columnNames + ", " + ddSearch.Items[index].Value.Substring(1) + " AS [" + ddSearch.Items[index].Text + "]";
                     }
                 }
             }
-            string mysqlselect = "SELECT * FROM (SELECT row_number() OVER (ORDER BY " + TableOrderBy + ") SrNo, " + mysqlColumnNames + " FROM " + TableName + ") " + TableName;
+            string query = "SELECT * FROM (SELECT row_number() OVER (ORDER BY " + TableOrderBy + ") SrNo, " + columnNames + " FROM " + TableName + ") " + TableName;
 
             if (txtSearch.Text != string.Empty && ddSearch.SelectedValue != "--Select--")
             {
-                mysqlselect = mysqlselect + " WHERE [" + ddSearch.SelectedItem.Text + "]";
+                query = query + " WHERE [" + ddSearch.SelectedItem.Text + "]";
                 if (ddSearch.SelectedValue.Substring(0, 1) == "n")
                 {
                     if (!FunctionClassObj.IsDecimal(txtSearch.Text.Trim()))
@@ -560,24 +560,24 @@ public partial class Master_ClientMaster : MyDataPage, System.Web.SessionState.I
                 }
                 if (Search_Opr1.SelectedValue == "Start With")
                 {
-                    mysqlselect = mysqlselect + " Like '" + txtSearch.Text.Trim().Replace("'", "") + "%' ";
+                    query = query + " Like '" + txtSearch.Text.Trim().Replace("'", "") + "%' ";
                 }
                 else if (Search_Opr1.SelectedValue == "End With")
                 {
-                    mysqlselect = mysqlselect + " Like '%" + txtSearch.Text.Trim().Replace("'", "") + "' ";
+                    query = query + " Like '%" + txtSearch.Text.Trim().Replace("'", "") + "' ";
                 }
                 else if (Search_Opr1.SelectedValue == "Like")
                 {
-                    mysqlselect = mysqlselect + " Like '%" + txtSearch.Text.Trim().Replace("'", "") + "%' ";
+                    query = query + " Like '%" + txtSearch.Text.Trim().Replace("'", "") + "%' ";
                 }
                 else
                 {
-                    mysqlselect = mysqlselect + Search_Opr1.SelectedValue + " '" + txtSearch.Text.Trim().Replace("'", "") + "' ";
+                    query = query + Search_Opr1.SelectedValue + " '" + txtSearch.Text.Trim().Replace("'", "") + "' ";
                 }
 
                 if (ddSearch1.SelectedValue != "--Select--")
                 {
-                    mysqlselect = mysqlselect + RadioButtonList1.SelectedValue + " [" + ddSearch1.SelectedItem.Text + "]";
+                    query = query + RadioButtonList1.SelectedValue + " [" + ddSearch1.SelectedItem.Text + "]";
 
                     if (ddSearch1.SelectedValue.Substring(0, 1) == "n")
                     {
@@ -595,24 +595,24 @@ public partial class Master_ClientMaster : MyDataPage, System.Web.SessionState.I
                     }
                     if (Search_Opr2.SelectedValue == "Start With")
                     {
-                        mysqlselect = mysqlselect + " Like '" + txtSearch1.Text.Trim().Replace("'", "") + "%' ";
+                        query = query + " Like '" + txtSearch1.Text.Trim().Replace("'", "") + "%' ";
                     }
                     else if (Search_Opr2.SelectedValue == "End With")
                     {
-                        mysqlselect = mysqlselect + " Like '%" + txtSearch1.Text.Trim().Replace("'", "") + "' ";
+                        query = query + " Like '%" + txtSearch1.Text.Trim().Replace("'", "") + "' ";
                     }
                     else if (Search_Opr2.SelectedValue == "Like")
                     {
-                        mysqlselect = mysqlselect + " Like '%" + txtSearch1.Text.Trim().Replace("'", "") + "%' ";
+                        query = query + " Like '%" + txtSearch1.Text.Trim().Replace("'", "") + "%' ";
                     }
                     else
                     {
-                        mysqlselect = mysqlselect + Search_Opr2.SelectedValue + " '" + txtSearch1.Text.Trim().Replace("'", "") + "' ";
+                        query = query + Search_Opr2.SelectedValue + " '" + txtSearch1.Text.Trim().Replace("'", "") + "' ";
                     }
                 }
             }
 
-            dtTemp = FunctionClassObj.GetData(mysqlselect);
+            dtTemp = FunctionClassObj.GetData(query);
 
             if (dtTemp.Rows.Count == 0)
             {
@@ -720,11 +720,11 @@ public partial class Master_ClientMaster : MyDataPage, System.Web.SessionState.I
         if (e.CommandName == "Edit")
         {
             clientProductID.Text = e.Item.Cells[2].Text;
-            ItemDisplayDate();
+            ItemDisplayData();
             TabContainer1.ActiveTabIndex = 1;
         }
     }
-    private void ItemDisplayDate()
+    private void ItemDisplayData()
     {
         dtTemp = FunctionClassObj.GetData("SELECT Product_ID,Product_Quantity,Sale_Date,Amc_UpTo_Date,AMC_Amount,Client_ID,Product_Sr_No,Product_Desc FROM Client_Products WHERE Client_Product_Id='" + clientProductID.Text + "'");
         if (dtTemp.Rows.Count > 0)

@@ -160,20 +160,20 @@ public partial class Admin_ComplaintSearch : MyDataPage
    
     protected void btnAssign_Click(object sender, EventArgs e)
     {
-        Button lnkComplaint = (Button)sender;
-        if (lnkComplaint != null)
+        Button btnAssign = (Button)sender;
+        if (btnAssign != null)
         {
             // CommandName holds the row's 1-based SR_NO, so subtracting 1 gives the GridView row
             // index. This only holds while the grid shows rows in the order they were numbered.
-            DropDownList ddlEngineer = (DropDownList)GridView1.Rows[FunctionClassObj.StringToInt(lnkComplaint.CommandName) - 1].FindControl("Engineer_Id");
+            DropDownList ddlEngineer = (DropDownList)GridView1.Rows[FunctionClassObj.StringToInt(btnAssign.CommandName) - 1].FindControl("Engineer_Id");
 
 
 
 
             // The button's CommandArgument carries the Complaint_Id being updated.
-            FunctionClassObj.ExecuteCommand("Update Complain_Master Set Engineer_Id =" + FunctionClassObj.StringToInt(ddlEngineer.SelectedValue) + " WHERE Complaint_Id=" + FunctionClassObj.StringToInt(lnkComplaint.CommandArgument));
-            lnkComplaint.Text = "Assigned";
-            lnkComplaint.ForeColor = System.Drawing.Color.Red;
+            FunctionClassObj.ExecuteCommand("Update Complain_Master Set Engineer_Id =" + FunctionClassObj.StringToInt(ddlEngineer.SelectedValue) + " WHERE Complaint_Id=" + FunctionClassObj.StringToInt(btnAssign.CommandArgument));
+            btnAssign.Text = "Assigned";
+            btnAssign.ForeColor = System.Drawing.Color.Red;
 
         }
     }

@@ -103,8 +103,8 @@ public partial class Admin_NewComplaints : MyDataPage
             DisplayError("Already Register complaint against this product");
             return false;
         }
-        string strcmpleclosestatus = FunctionClassObj.ExecuteScalarString("SELECT TOP 1 Final_Complain_Status FROM Company");
-        if(FunctionClassObj.StringToInt(strcmpleclosestatus) > 0 && strcmpleclosestatus == Complain_Status.SelectedValue && Complain_Close_Date.Text =="")
+        string strCloseStatus = FunctionClassObj.ExecuteScalarString("SELECT TOP 1 Final_Complain_Status FROM Company");
+        if(FunctionClassObj.StringToInt(strCloseStatus) > 0 && strCloseStatus == Complain_Status.SelectedValue && Complain_Close_Date.Text =="")
         {
             DisplayError("Close date Required .");
             Complain_Close_Date.Focus();

@@ -294,40 +294,40 @@ public partial class Master_SMS_Template_Master : MyDataPage
     #region Link Button
     protected void lnkNew_Click(object sender, EventArgs e)
     {
-        LinkButton btn = (LinkButton)sender;
-        if (btn.ID == lnkNew.ID)
+        LinkButton lnk = (LinkButton)sender;
+        if (lnk.ID == lnkNew.ID)
         {
             MyButtonClick("Add");
         }
-        if (btn.ID == lnkSave.ID)
+        if (lnk.ID == lnkSave.ID)
         {
             MyButtonClick("Save");
         }
-        if (btn.ID == lnkCancel.ID)
+        if (lnk.ID == lnkCancel.ID)
         {
             MyButtonClick("Cancel");
         }
-        if (btn.ID == lnkDelete.ID)
+        if (lnk.ID == lnkDelete.ID)
         {
             MyButtonClick("Delete");
         }
-        if (btn.ID == lnkFirst.ID)
+        if (lnk.ID == lnkFirst.ID)
         {
             MyButtonClick("First");
         }
-        if (btn.ID == lnkPrevious.ID)
+        if (lnk.ID == lnkPrevious.ID)
         {
             MyButtonClick("Previous");
         }
-        if (btn.ID == lnkNext.ID)
+        if (lnk.ID == lnkNext.ID)
         {
             MyButtonClick("Next");
         }
-        if (btn.ID == lnkLast.ID)
+        if (lnk.ID == lnkLast.ID)
         {
             MyButtonClick("Last");
         }
-        if (btn.ID == lnkSearch.ID)
+        if (lnk.ID == lnkSearch.ID)
         {
             if (Panel2.Visible == true)
             {
@@ -383,13 +383,13 @@ public partial class Master_SMS_Template_Master : MyDataPage
                     }
                 }
             }
-            string Comm = "SELECT * FROM (SELECT row_number() OVER (ORDER BY " + TableOrderBy + ") SrNo, " + columnNames + " FROM " + TableName + ") " + TableName;
+            string query = "SELECT * FROM (SELECT row_number() OVER (ORDER BY " + TableOrderBy + ") SrNo, " + columnNames + " FROM " + TableName + ") " + TableName;
 
             if (txtSearch.Text != string.Empty)
             {
                 if (ddSearch.SelectedValue != "--Select--")
                 {
-                    Comm = Comm + " WHERE [" + ddSearch.SelectedItem.Text + "]";
+                    query = query + " WHERE [" + ddSearch.SelectedItem.Text + "]";
                     if (ddSearch.SelectedValue.Substring(0, 1) == "n" && (FunctionClassObj.IsDecimal(txtSearch.Text.Trim()) == false))
                     {
                         
@@ -403,24 +403,24 @@ public partial class Master_SMS_Template_Master : MyDataPage
 
                     if (Search_Opr1.SelectedValue == "Start With")
                     {
-                        Comm = Comm + " Like '" + txtSearch.Text.Trim().Replace("'", "") + "%' ";
+                        query = query + " Like '" + txtSearch.Text.Trim().Replace("'", "") + "%' ";
                     }
                     else if (Search_Opr1.SelectedValue == "End With")
                     {
-                        Comm = Comm + " Like '%" + txtSearch.Text.Trim().Replace("'", "") + "' ";
+                        query = query + " Like '%" + txtSearch.Text.Trim().Replace("'", "") + "' ";
                     }
                     else if (Search_Opr1.SelectedValue == "Like")
                     {
-                        Comm = Comm + " Like '%" + txtSearch.Text.Trim().Replace("'", "") + "%' ";
+                        query = query + " Like '%" + txtSearch.Text.Trim().Replace("'", "") + "%' ";
                     }
                     else
                     {
-                        Comm = Comm + Search_Opr1.SelectedValue + " '" + txtSearch.Text.Trim().Replace("'", "") + "' ";
+                        query = query + Search_Opr1.SelectedValue + " '" + txtSearch.Text.Trim().Replace("'", "") + "' ";
                     }
 
                     if (ddSearch1.SelectedValue != "--Select--")
                     {
-                        Comm = Comm + RadioButtonList1.SelectedValue + " [" + ddSearch1.SelectedItem.Text + "]";
+                        query = query + RadioButtonList1.SelectedValue + " [" + ddSearch1.SelectedItem.Text + "]";
                         if (ddSearch1.SelectedValue.Substring(0, 1) == "n" && (FunctionClassObj.IsDecimal(txtSearch1.Text.Trim()) == false))
                         {
                             
@@ -433,24 +433,24 @@ public partial class Master_SMS_Template_Master : MyDataPage
                         }
                         if (Search_Opr2.SelectedValue == "Start With")
                         {
-                            Comm = Comm + " Like '" + txtSearch1.Text.Trim().Replace("'", "") + "%' ";
+                            query = query + " Like '" + txtSearch1.Text.Trim().Replace("'", "") + "%' ";
                         }
                         else if (Search_Opr2.SelectedValue == "End With")
                         {
-                            Comm = Comm + " Like '%" + txtSearch1.Text.Trim().Replace("'", "") + "' ";
+                            query = query + " Like '%" + txtSearch1.Text.Trim().Replace("'", "") + "' ";
                         }
                         else if (Search_Opr2.SelectedValue == "Like")
                         {
-                            Comm = Comm + " Like '%" + txtSearch1.Text.Trim().Replace("'", "") + "%' ";
+                            query = query + " Like '%" + txtSearch1.Text.Trim().Replace("'", "") + "%' ";
                         }
                         else
                         {
-                            Comm = Comm + Search_Opr2.SelectedValue + " '" + txtSearch1.Text.Trim().Replace("'", "") + "' ";
+                            query = query + Search_Opr2.SelectedValue + " '" + txtSearch1.Text.Trim().Replace("'", "") + "' ";
                         }
                     }
                 }
             }
-            dtTemp = FunctionClassObj.GetData(Comm);
+            dtTemp = FunctionClassObj.GetData(query);
             if (dtTemp.Rows.Count == 0)
             {
                 Master.DisplayError("No Record Found.");

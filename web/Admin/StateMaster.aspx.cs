@@ -294,40 +294,40 @@ public partial class Master_StateMaster : MyDataPage, IRequiresSessionState
 
     protected void lnkNew_Click(object sender, EventArgs e)
     {
-        LinkButton LB = (LinkButton)sender;
-        if (LB.ID == lnkNew.ID)
+        LinkButton lnk = (LinkButton)sender;
+        if (lnk.ID == lnkNew.ID)
         {
             MyButtonClick("Add");
         }
-        if (LB.ID == lnkSave.ID)
+        if (lnk.ID == lnkSave.ID)
         {
             MyButtonClick("Save");
         }
-        if (LB.ID == lnkCancel.ID)
+        if (lnk.ID == lnkCancel.ID)
         {
             MyButtonClick("Cancel");
         }
-        if (LB.ID == lnkDelete.ID)
+        if (lnk.ID == lnkDelete.ID)
         {
             MyButtonClick("Delete");
         }
-        if (LB.ID == lnkFirst.ID)
+        if (lnk.ID == lnkFirst.ID)
         {
             MyButtonClick("First");
         }
-        if (LB.ID == lnkPrevious.ID)
+        if (lnk.ID == lnkPrevious.ID)
         {
             MyButtonClick("Previous");
         }
-        if (LB.ID == lnkNext.ID)
+        if (lnk.ID == lnkNext.ID)
         {
             MyButtonClick("Next");
         }
-        if (LB.ID == lnkLast.ID)
+        if (lnk.ID == lnkLast.ID)
         {
             MyButtonClick("Last");
         }
-        if (LB.ID == lnkSearch.ID)
+        if (lnk.ID == lnkSearch.ID)
         {
             if (Panel2.Visible == true)
                 Panel2.Visible = false;
@@ -365,23 +365,23 @@ public partial class Master_StateMaster : MyDataPage, IRequiresSessionState
         try
         {
             #region Set Parameter for Search
-            string Param1 = string.Empty;
+            string columnNames = string.Empty;
             for (int i = 0; i < ddSearch.Items.Count; i++)
             {
                 if (ddSearch.Items[i].Value != "--Select--")
                 {
-                    if (Param1 == string.Empty)
-                        Param1 = ddSearch.Items[i].Value.Substring(1) + " AS [" + ddSearch.Items[i].Text + "]";
+                    if (columnNames == string.Empty)
+                        columnNames = ddSearch.Items[i].Value.Substring(1) + " AS [" + ddSearch.Items[i].Text + "]";
                     else
-                        Param1 = Param1 + ", " + ddSearch.Items[i].Value.Substring(1) + " AS [" + ddSearch.Items[i].Text + "]";
+                        columnNames = columnNames + ", " + ddSearch.Items[i].Value.Substring(1) + " AS [" + ddSearch.Items[i].Text + "]";
                 }
             }
             #endregion
             #region Set Query for Search
-            string SQuery = "SELECT * FROM (SELECT row_number() OVER (ORDER BY " + TableOrderBy + ") SrNo, " + Param1 + " FROM " + TableName + ") " + TableName + "";
+            string query = "SELECT * FROM (SELECT row_number() OVER (ORDER BY " + TableOrderBy + ") SrNo, " + columnNames + " FROM " + TableName + ") " + TableName + "";
             if ((txtSearch.Text != string.Empty) && (ddSearch.SelectedValue != "--Select--"))
             {
-                SQuery = SQuery + " WHERE [" + ddSearch.SelectedItem.Text + "]";
+                query = query + " WHERE [" + ddSearch.SelectedItem.Text + "]";
                 if (ddSearch.SelectedValue.Substring(0, 1) == "n" && FunctionClassObj.IsDecimal(txtSearch.Text.Trim()) == false)
                 {
                     Master.DisplayError("Search Value should be Numeric");
@@ -392,19 +392,19 @@ public partial class Master_StateMaster : MyDataPage, IRequiresSessionState
                     return;
                 }
                 if (Search_Opr1.SelectedValue == "Start With")
-                    SQuery = SQuery + " Like '" + txtSearch.Text.Trim().Replace("'", "") + "%' ";
+                    query = query + " Like '" + txtSearch.Text.Trim().Replace("'", "") + "%' ";
                 else if (Search_Opr1.SelectedValue == "End With")
-                    SQuery = SQuery + " Like '%" + txtSearch.Text.Trim().Replace("'", "") + "' ";
+                    query = query + " Like '%" + txtSearch.Text.Trim().Replace("'", "") + "' ";
                 else if (Search_Opr1.SelectedValue == "Like")
-                    SQuery = SQuery + " Like '%" + txtSearch.Text.Trim().Replace("'", "") + "%' ";
+                    query = query + " Like '%" + txtSearch.Text.Trim().Replace("'", "") + "%' ";
                 else
-                    SQuery = SQuery + " " + Search_Opr1.SelectedValue + " '" + txtSearch.Text.Trim().Replace("'", "") + "' ";
+                    query = query + " " + Search_Opr1.SelectedValue + " '" + txtSearch.Text.Trim().Replace("'", "") + "' ";
 
                 #region Seacrh2
                 if (ddSearch1.SelectedValue != "--Select--")
                 {
 
-                    SQuery = SQuery + " " + RadioButtonList1.SelectedValue + " [" + ddSearch1.SelectedItem.Text + "]";
+                    query = query + " " + RadioButtonList1.SelectedValue + " [" + ddSearch1.SelectedItem.Text + "]";
                     if (ddSearch1.SelectedValue.Substring(0, 1) == "n" && FunctionClassObj.IsDecimal(txtSearch1.Text.Trim()) == false)
                     {
                         Master.DisplayError("Search Value should be Numeric");
@@ -415,20 +415,20 @@ public partial class Master_StateMaster : MyDataPage, IRequiresSessionState
                         return;
                     }
                     if (Search_Opr2.SelectedValue == "Start With")
-                        SQuery = SQuery + " Like '" + txtSearch1.Text.Trim().Replace("'", "") + "%' ";
+                        query = query + " Like '" + txtSearch1.Text.Trim().Replace("'", "") + "%' ";
                     else if (Search_Opr2.SelectedValue == "End With")
-                        SQuery = SQuery + " Like '%" + txtSearch1.Text.Trim().Replace("'", "") + "' ";
+                        query = query + " Like '%" + txtSearch1.Text.Trim().Replace("'", "") + "' ";
                     else if (Search_Opr2.SelectedValue == "Like")
-                        SQuery = SQuery + " Like '%" + txtSearch1.Text.Trim().Replace("'", "") + "%' ";
+                        query = query + " Like '%" + txtSearch1.Text.Trim().Replace("'", "") + "%' ";
                     else
-                        SQuery = SQuery + " " + Search_Opr2.SelectedValue + " '" + txtSearch1.Text.Trim().Replace("'", "") + "' ";
+                        query = query + " " + Search_Opr2.SelectedValue + " '" + txtSearch1.Text.Trim().Replace("'", "") + "' ";
                 }
 
                 #endregion
             }
             #endregion
             #region Binding Grid
-            dtTemp = FunctionClassObj.GetData(SQuery);
+            dtTemp = FunctionClassObj.GetData(query);
             if (dtTemp.Rows.Count == 0)
             {
                 Master.DisplayError("No Record Found.");

@@ -519,27 +519,27 @@ public class Master_Stock_In_Master : MyDataPage, System.Web.SessionState.IRequi
     {
         try
         {
-            string coulumnNames = string.Empty;
+            string columnNames = string.Empty;
             for (int i = 0; i < ddSearch.Items.Count; i++)
             {
                 if (ddSearch.Items[i].Value != "--Select--")
                 {
-                    if (coulumnNames == string.Empty)
+                    if (columnNames == string.Empty)
                     {
-                        coulumnNames = ddSearch.Items[i].Value.Substring(1) + " AS [" + ddSearch.Items[i].Text + "]";
+                        columnNames = ddSearch.Items[i].Value.Substring(1) + " AS [" + ddSearch.Items[i].Text + "]";
                     }
                     else
                     {
-                        coulumnNames = coulumnNames + ", " + ddSearch.Items[i].Value.Substring(1) + " AS [" + ddSearch.Items[i].Text + "]";
+                        columnNames = columnNames + ", " + ddSearch.Items[i].Value.Substring(1) + " AS [" + ddSearch.Items[i].Text + "]";
                     }
                 }
             }
 
-            string Query = "SELECT * FROM (SELECT row_number() OVER (ORDER BY " + TableOrderBy + ") SrNo, " + coulumnNames + " FROM " + TableName + ") " + TableName;
+            string query = "SELECT * FROM (SELECT row_number() OVER (ORDER BY " + TableOrderBy + ") SrNo, " + columnNames + " FROM " + TableName + ") " + TableName;
             //------------Search ---------------------
             if (txtSearch.Text != string.Empty && ddSearch.SelectedValue != "--Select--")
             {
-                Query = Query + " WHERE [" + ddSearch.SelectedItem.Text + "]";
+                query = query + " WHERE [" + ddSearch.SelectedItem.Text + "]";
 
                 if (ddSearch.SelectedValue.Substring(0, 1) == "n")
                 {
@@ -556,27 +556,27 @@ public class Master_Stock_In_Master : MyDataPage, System.Web.SessionState.IRequi
 
                 if (Search_Opr1.SelectedValue == "Start With")
                 {
-                    Query = Query + " Like '" + txtSearch.Text.Trim().Replace("'", "") + "%' ";
+                    query = query + " Like '" + txtSearch.Text.Trim().Replace("'", "") + "%' ";
 
                 }
                 else if (Search_Opr1.SelectedValue == "End With")
                 {
-                    Query = Query + " Like '%" + txtSearch.Text.Trim().Replace("'", "") + "' ";
+                    query = query + " Like '%" + txtSearch.Text.Trim().Replace("'", "") + "' ";
                 }
                 else if (Search_Opr1.SelectedValue == "Like")
                 {
-                    Query = Query + " Like '%" + txtSearch.Text.Trim().Replace("'", "") + "%' ";
+                    query = query + " Like '%" + txtSearch.Text.Trim().Replace("'", "") + "%' ";
                 }
                 else
                 {
-                    Query = Query + Search_Opr1.SelectedValue + " '" + txtSearch.Text.Trim().Replace("'", "") + "' ";
+                    query = query + Search_Opr1.SelectedValue + " '" + txtSearch.Text.Trim().Replace("'", "") + "' ";
                 }
 
 
 
                 if (ddSearch1.SelectedValue != "--Select--")
                 {
-                    Query = Query + RadioButtonList1.SelectedValue + " [" + ddSearch1.SelectedItem.Text + "]";
+                    query = query + RadioButtonList1.SelectedValue + " [" + ddSearch1.SelectedItem.Text + "]";
                     if (ddSearch1.SelectedValue.Substring(0, 1) == "n")
                     {
                         if (!FunctionClassObj.IsDecimal(txtSearch1.Text.Trim()))
@@ -592,26 +592,26 @@ public class Master_Stock_In_Master : MyDataPage, System.Web.SessionState.IRequi
 
                     if (Search_Opr2.SelectedValue == "Start With")
                     {
-                        Query = Query + " Like '" + txtSearch1.Text.Trim().Replace("'", "") + "%' ";
+                        query = query + " Like '" + txtSearch1.Text.Trim().Replace("'", "") + "%' ";
 
                     }
                     else if (Search_Opr2.SelectedValue == "End With")
                     {
-                        Query = Query + " Like '%" + txtSearch1.Text.Trim().Replace("'", "") + "' ";
+                        query = query + " Like '%" + txtSearch1.Text.Trim().Replace("'", "") + "' ";
                     }
                     else if (Search_Opr2.SelectedValue == "Like")
                     {
-                        Query = Query + " Like '%" + txtSearch1.Text.Trim().Replace("'", "") + "%' ";
+                        query = query + " Like '%" + txtSearch1.Text.Trim().Replace("'", "") + "%' ";
                     }
                     else
                     {
-                        Query = Query + Search_Opr2.SelectedValue + " '" + txtSearch1.Text.Trim().Replace("'", "") + "' ";
+                        query = query + Search_Opr2.SelectedValue + " '" + txtSearch1.Text.Trim().Replace("'", "") + "' ";
                     }
                 }
             }
 
 
-            dtTemp = FunctionClassObj.GetData(Query);
+            dtTemp = FunctionClassObj.GetData(query);
 
             if (dtTemp.Rows.Count == 0)
             {

@@ -344,26 +344,26 @@ public partial class Master_EngineerMaster : MyDataPage
     {
         try
         {
-            string fieldsName1 = string.Empty;
+            string columnNames = string.Empty;
             for (int i = 0; i < ddSearch.Items.Count; i++)
             {
                 if (ddSearch.Items[i].Value != "--Select--")
                 {
-                    if (fieldsName1 == string.Empty)
+                    if (columnNames == string.Empty)
                     {
-                        fieldsName1 = ddSearch.Items[i].Value.Substring(1) + " AS [" + ddSearch.Items[i].Text + "]";
+                        columnNames = ddSearch.Items[i].Value.Substring(1) + " AS [" + ddSearch.Items[i].Text + "]";
                     }
                     else
                     {
-                        fieldsName1 += ", " + ddSearch.Items[i].Value.Substring(1) + " AS [" + ddSearch.Items[i].Text + "]";
+                        columnNames += ", " + ddSearch.Items[i].Value.Substring(1) + " AS [" + ddSearch.Items[i].Text + "]";
                     }
                 }
             }
-            string commandText = @"SELECT * FROM (SELECT row_number() OVER (ORDER BY " + TableOrderBy + ") SrNo, " + fieldsName1 + " FROM " + TableName + ") " + TableName + "";
+            string query = @"SELECT * FROM (SELECT row_number() OVER (ORDER BY " + TableOrderBy + ") SrNo, " + columnNames + " FROM " + TableName + ") " + TableName + "";
 
             if (txtSearch.Text != string.Empty && ddSearch.SelectedValue != "--Select--")
             {
-                commandText = commandText + " WHERE [" + ddSearch.SelectedItem.Text + "]";
+                query = query + " WHERE [" + ddSearch.SelectedItem.Text + "]";
                 if (ddSearch.SelectedValue.Substring(0, 1) == "n" && !(FunctionClassObj.IsDecimal(txtSearch.Text.Trim())))
                 {
                     Master.DisplayError("Search Value should be Numeric");
@@ -375,24 +375,24 @@ public partial class Master_EngineerMaster : MyDataPage
                 }
                 if (Search_Opr1.SelectedValue == "Start With")
                 {
-                    commandText = commandText + " Like '" + txtSearch.Text.Trim().Replace("'", "") + "%' ";
+                    query = query + " Like '" + txtSearch.Text.Trim().Replace("'", "") + "%' ";
                 }
                 else if (Search_Opr1.SelectedValue == "End With")
                 {
-                    commandText = commandText + " Like '%" + txtSearch.Text.Trim().Replace("'", "") + "' ";
+                    query = query + " Like '%" + txtSearch.Text.Trim().Replace("'", "") + "' ";
                 }
                 else if (Search_Opr1.SelectedValue == "Like")
                 {
-                    commandText = commandText + " Like '%" + txtSearch.Text.Trim().Replace("'", "") + "%' ";
+                    query = query + " Like '%" + txtSearch.Text.Trim().Replace("'", "") + "%' ";
                 }
                 else
                 {
-                    commandText = commandText + Search_Opr1.SelectedValue + " '" + txtSearch.Text.Trim().Replace("'", "") + "' ";
+                    query = query + Search_Opr1.SelectedValue + " '" + txtSearch.Text.Trim().Replace("'", "") + "' ";
                 }
 
                 if (ddSearch1.SelectedValue != "--Select--")
                 {
-                    commandText = commandText + " " + RadioButtonList1.SelectedValue + " [" + ddSearch1.SelectedItem.Text + "]";
+                    query = query + " " + RadioButtonList1.SelectedValue + " [" + ddSearch1.SelectedItem.Text + "]";
                     if (ddSearch1.SelectedValue.Substring(0, 1) == "n" && !(FunctionClassObj.IsDecimal(txtSearch1.Text.Trim())))
                     {
                         Master.DisplayError("Search Value should be Numeric");
@@ -405,25 +405,25 @@ public partial class Master_EngineerMaster : MyDataPage
 
                     if (Search_Opr2.SelectedValue == "Start With")
                     {
-                        commandText = commandText + " Like '" + txtSearch1.Text.Trim().Replace("'", "") + "%' ";
+                        query = query + " Like '" + txtSearch1.Text.Trim().Replace("'", "") + "%' ";
                     }
                     else if (Search_Opr2.SelectedValue == "End With")
                     {
-                        commandText = commandText + " Like '%" + txtSearch1.Text.Trim().Replace("'", "") + "' ";
+                        query = query + " Like '%" + txtSearch1.Text.Trim().Replace("'", "") + "' ";
                     }
                     else if (Search_Opr2.SelectedValue == "Like")
                     {
-                        commandText = commandText + " Like '%" + txtSearch1.Text.Trim().Replace("'", "") + "%' ";
+                        query = query + " Like '%" + txtSearch1.Text.Trim().Replace("'", "") + "%' ";
                     }
                     else
                     {
-                        commandText = commandText + Search_Opr2.SelectedValue + " '" + txtSearch1.Text.Trim().Replace("'", "") + "' ";
+                        query = query + Search_Opr2.SelectedValue + " '" + txtSearch1.Text.Trim().Replace("'", "") + "' ";
                     }
 
                 }
             }
 
-            dtTemp = FunctionClassObj.GetData(commandText);
+            dtTemp = FunctionClassObj.GetData(query);
             if (dtTemp.Rows.Count == 0)
             {
                 Master.DisplayError("No Record Found.");
@@ -461,10 +461,10 @@ public partial class Master_EngineerMaster : MyDataPage
     protected void printButton_Click(object sender, ImageClickEventArgs e)
     {
         dgvSearchGrid.Columns[0].Visible = false;
-        System.IO.StringWriter sw = new System.IO.StringWriter();
-        HtmlTextWriter htw = new HtmlTextWriter(sw);
-        dgvSearchGrid.RenderControl(htw);
-        Session["PrintMe"] = sw.ToString();
+        System.IO.StringWriter stringWrite = new System.IO.StringWriter();
+        HtmlTextWriter htmlWrite = new HtmlTextWriter(stringWrite);
+        dgvSearchGrid.RenderControl(htmlWrite);
+        Session["PrintMe"] = stringWrite.ToString();
         System.Web.UI.ScriptManager.RegisterClientScriptBlock(this, GetType(), "", "PrintOpen()", true);
     }
     protected void printExcel_Click(object sender, ImageClickEventArgs e)

@@ -344,45 +344,45 @@ public partial class Master_ProductCategoryMaster : MyDataPage
     #region "Links"
     protected void lnkNew_Click(object sender, EventArgs e)
     {
-        LinkButton LinkButtonObj = (LinkButton)sender;
+        LinkButton lnk = (LinkButton)sender;
 
-        if (LinkButtonObj.ID == lnkNew.ID)
+        if (lnk.ID == lnkNew.ID)
         {
             MyButtonClick("Add");
 
         }
-        if (LinkButtonObj.ID == lnkSave.ID)
+        if (lnk.ID == lnkSave.ID)
         {
             MyButtonClick("Save");
 
         }
-        if (LinkButtonObj.ID == lnkCancel.ID)
+        if (lnk.ID == lnkCancel.ID)
         {
             MyButtonClick("Cancel");
         }
-        if (LinkButtonObj.ID == lnkDelete.ID)
+        if (lnk.ID == lnkDelete.ID)
         {
             MyButtonClick("Delete");
 
         }
-        if (LinkButtonObj.ID == lnkFirst.ID)
+        if (lnk.ID == lnkFirst.ID)
         {
             MyButtonClick("First");
         }
-        if (LinkButtonObj.ID == lnkPrevious.ID)
+        if (lnk.ID == lnkPrevious.ID)
         {
             MyButtonClick("Previous");
         }
-        if (LinkButtonObj.ID == lnkNext.ID)
+        if (lnk.ID == lnkNext.ID)
         {
             MyButtonClick("Next");
         }
-        if (LinkButtonObj.ID == lnkLast.ID)
+        if (lnk.ID == lnkLast.ID)
         {
             MyButtonClick("Last");
         }
 
-        if (LinkButtonObj.ID == lnkSearch.ID)
+        if (lnk.ID == lnkSearch.ID)
         {
 
             if (Panel2.Visible == true)
@@ -426,28 +426,28 @@ public partial class Master_ProductCategoryMaster : MyDataPage
     {
         try
         {
-            string q = string.Empty;
-            string strQuery;
+            string columnNames = string.Empty;
+            string query;
 
             for (int index = 0; index < ddSearch.Items.Count; index++)
             {
                 if (ddSearch.Items[index].Value != "--Select--")
                 {
-                    if (q == string.Empty)
+                    if (columnNames == string.Empty)
                     {
-                        q = ddSearch.Items[index].Value.Substring(1) + " AS [" + ddSearch.Items[index].Text + "]";
+                        columnNames = ddSearch.Items[index].Value.Substring(1) + " AS [" + ddSearch.Items[index].Text + "]";
                     }
                     else
                     {
-                        q = q + ", " + ddSearch.Items[index].Value.Substring(1) + " AS [" + ddSearch.Items[index].Text + "]";
+                        columnNames = columnNames + ", " + ddSearch.Items[index].Value.Substring(1) + " AS [" + ddSearch.Items[index].Text + "]";
                     }
                 }
             }
-            strQuery = "SELECT * FROM (SELECT row_number() OVER (ORDER BY " + TableOrderBy + ") SrNo, " + q + " FROM " + TableName + ") " + TableName + "";
+            query = "SELECT * FROM (SELECT row_number() OVER (ORDER BY " + TableOrderBy + ") SrNo, " + columnNames + " FROM " + TableName + ") " + TableName + "";
 
             if (txtSearch.Text != string.Empty && ddSearch.SelectedValue != "--Select--")
             {
-                strQuery = strQuery + " WHERE [" + ddSearch.SelectedItem.Text + "]";
+                query = query + " WHERE [" + ddSearch.SelectedItem.Text + "]";
 
                 if (ddSearch.SelectedValue.Substring(0, 1) == "n" && !(FunctionClassObj.IsDecimal(txtSearch.Text.Trim())))
                 {
@@ -461,24 +461,24 @@ public partial class Master_ProductCategoryMaster : MyDataPage
 
                 if (Search_Opr1.SelectedValue == "Start With")
                 {
-                    strQuery = strQuery + " Like '" + txtSearch.Text.Trim().Replace("'", "") + "%' ";
+                    query = query + " Like '" + txtSearch.Text.Trim().Replace("'", "") + "%' ";
                 }
                 else if (Search_Opr1.SelectedValue == "End With")
                 {
-                    strQuery = strQuery + " Like '%" + txtSearch.Text.Trim().Replace("'", "") + "' ";
+                    query = query + " Like '%" + txtSearch.Text.Trim().Replace("'", "") + "' ";
                 }
                 else if (Search_Opr1.SelectedValue == "Like")
                 {
-                    strQuery = strQuery + " Like '%" + txtSearch.Text.Trim().Replace("'", "") + "%' ";
+                    query = query + " Like '%" + txtSearch.Text.Trim().Replace("'", "") + "%' ";
                 }
                 else
                 {
-                    strQuery = strQuery + " " + Search_Opr1.SelectedValue + " '" + txtSearch.Text.Trim().Replace("'", "") + "' ";
+                    query = query + " " + Search_Opr1.SelectedValue + " '" + txtSearch.Text.Trim().Replace("'", "") + "' ";
                 }
 
                 if (ddSearch1.SelectedValue != "--Select--")
                 {
-                    strQuery = strQuery + " " + RadioButtonList1.SelectedValue + " [" + ddSearch1.SelectedItem.Text + "]";
+                    query = query + " " + RadioButtonList1.SelectedValue + " [" + ddSearch1.SelectedItem.Text + "]";
 
                     if (ddSearch1.SelectedValue.Substring(0, 1) == "n" && !(FunctionClassObj.IsDecimal(txtSearch1.Text.Trim())))
                     {
@@ -492,25 +492,25 @@ public partial class Master_ProductCategoryMaster : MyDataPage
 
                     if (Search_Opr2.SelectedValue == "Start With")
                     {
-                        strQuery = strQuery + " Like '" + txtSearch1.Text.Trim().Replace("'", "") + "%' ";
+                        query = query + " Like '" + txtSearch1.Text.Trim().Replace("'", "") + "%' ";
                     }
                     else if (Search_Opr2.SelectedValue == "End With")
                     {
-                        strQuery = strQuery + " Like '%" + txtSearch1.Text.Trim().Replace("'", "") + "' ";
+                        query = query + " Like '%" + txtSearch1.Text.Trim().Replace("'", "") + "' ";
                     }
                     else if (Search_Opr2.SelectedValue == "Like")
                     {
-                        strQuery = strQuery + " Like '%" + txtSearch1.Text.Trim().Replace("'", "") + "%' ";
+                        query = query + " Like '%" + txtSearch1.Text.Trim().Replace("'", "") + "%' ";
                     }
                     else
                     {
-                        strQuery = strQuery + " " + Search_Opr2.SelectedValue + " '" + txtSearch1.Text.Trim().Replace("'", "") + "' ";
+                        query = query + " " + Search_Opr2.SelectedValue + " '" + txtSearch1.Text.Trim().Replace("'", "") + "' ";
                     }
 
                 }
 
             }
-            dtTemp = FunctionClassObj.GetData(strQuery);
+            dtTemp = FunctionClassObj.GetData(query);
             if (dtTemp.Rows.Count == 0)
             {
                 Master.DisplayError("No Record Found.");
@@ -575,8 +575,8 @@ public partial class Master_ProductCategoryMaster : MyDataPage
     {
         dtTemp = (DataTable)Session["EscalationMatrix"];
         base.UpdateDtWithGridView(EscalationMatrix, dtTemp);
-        DataRow NewRow = dtTemp.NewRow();
-        dtTemp.Rows.InsertAt(NewRow, e.NewEditIndex);
+        DataRow dr = dtTemp.NewRow();
+        dtTemp.Rows.InsertAt(dr, e.NewEditIndex);
         Session["dtTempOtherCharges"] = dtTemp;
         FillGrid(ref EscalationMatrix, dtTemp);
 
@@ -608,8 +608,8 @@ public partial class Master_ProductCategoryMaster : MyDataPage
     {
         dtTemp = (DataTable)Session["EscalationMatrix"];
         base.UpdateDtWithGridView(EscalationMatrix, dtTemp);
-        DataRow NewRow = dtTemp.NewRow();
-        dtTemp.Rows.Add(NewRow);
+        DataRow dr = dtTemp.NewRow();
+        dtTemp.Rows.Add(dr);
         Session["EscalationMatrix"] = dtTemp;
         FillGrid(ref EscalationMatrix, dtTemp);
     }

@@ -408,27 +408,27 @@ public partial class Master_ProductMaster : MyDataPage
     {
         try
         {
-            string Columns = string.Empty;
+            string columnNames = string.Empty;
             for (int lc = 0; lc < ddSearch.Items.Count; lc++)
             {
                 if (ddSearch.Items[lc].Value != "--Select--")
                 {
-                    if (Columns == string.Empty)
+                    if (columnNames == string.Empty)
                     {
-                        Columns = ddSearch.Items[lc].Value.Substring(1) + " AS [" + ddSearch.Items[lc].Text + "]";
+                        columnNames = ddSearch.Items[lc].Value.Substring(1) + " AS [" + ddSearch.Items[lc].Text + "]";
                     }
                     else
                     {
-                        Columns += ", " + ddSearch.Items[lc].Value.Substring(1) + " AS [" + ddSearch.Items[lc].Text + "]";
+                        columnNames += ", " + ddSearch.Items[lc].Value.Substring(1) + " AS [" + ddSearch.Items[lc].Text + "]";
                     }
                 }
             }
 
-            string Query = "SELECT * FROM (SELECT row_number() OVER (ORDER BY " + TableOrderBy + ") SrNo, " + Columns + " FROM " + TableName + ") " + TableName;
+            string query = "SELECT * FROM (SELECT row_number() OVER (ORDER BY " + TableOrderBy + ") SrNo, " + columnNames + " FROM " + TableName + ") " + TableName;
 
             if (txtSearch.Text != string.Empty && ddSearch.SelectedValue != "--Select--")
             {
-                Query += " WHERE [" + ddSearch.SelectedItem.Text + "]";
+                query += " WHERE [" + ddSearch.SelectedItem.Text + "]";
                 if (ddSearch.SelectedValue.Substring(0, 1) == "n" && !FunctionClassObj.IsDecimal(txtSearch.Text.Trim()))
                 {
                     Master.DisplayError("Search Value should be Numeric");
@@ -440,24 +440,24 @@ public partial class Master_ProductMaster : MyDataPage
                 }
                 if (Search_Opr1.SelectedValue == "Start With")
                 {
-                    Query += " Like '" + txtSearch.Text.Trim().Replace("'", "") + "%' ";
+                    query += " Like '" + txtSearch.Text.Trim().Replace("'", "") + "%' ";
                 }
                 else if (Search_Opr1.SelectedValue == "End With")
                 {
-                    Query += " Like '%" + txtSearch.Text.Trim().Replace("'", "") + "' ";
+                    query += " Like '%" + txtSearch.Text.Trim().Replace("'", "") + "' ";
                 }
                 else if (Search_Opr1.SelectedValue == "Like")
                 {
-                    Query += " Like '%" + txtSearch.Text.Trim().Replace("'", "") + "%' ";
+                    query += " Like '%" + txtSearch.Text.Trim().Replace("'", "") + "%' ";
                 }
                 else
                 {
-                    Query += Search_Opr1.SelectedValue + " '" + txtSearch.Text.Trim().Replace("'", "") + "' ";
+                    query += Search_Opr1.SelectedValue + " '" + txtSearch.Text.Trim().Replace("'", "") + "' ";
                 }
 
                 if (ddSearch1.SelectedValue != "--Select--")
                 {
-                    Query += RadioButtonList1.SelectedValue + " [" + ddSearch1.SelectedItem.Text + "]";
+                    query += RadioButtonList1.SelectedValue + " [" + ddSearch1.SelectedItem.Text + "]";
 
                     if (ddSearch1.SelectedValue.Substring(0, 1) == "n" && !FunctionClassObj.IsDecimal(txtSearch1.Text.Trim()))
                     {
@@ -470,23 +470,23 @@ public partial class Master_ProductMaster : MyDataPage
                     }
                     if (Search_Opr2.SelectedValue == "Start With")
                     {
-                        Query += " Like '" + txtSearch1.Text.Trim().Replace("'", "") + "%' ";
+                        query += " Like '" + txtSearch1.Text.Trim().Replace("'", "") + "%' ";
                     }
                     else if (Search_Opr2.SelectedValue == "End With")
                     {
-                        Query += " Like '%" + txtSearch1.Text.Trim().Replace("'", "") + "' ";
+                        query += " Like '%" + txtSearch1.Text.Trim().Replace("'", "") + "' ";
                     }
                     else if (Search_Opr2.SelectedValue == "Like")
                     {
-                        Query += " Like '%" + txtSearch1.Text.Trim().Replace("'", "") + "%' ";
+                        query += " Like '%" + txtSearch1.Text.Trim().Replace("'", "") + "%' ";
                     }
                     else
                     {
-                        Query += Search_Opr2.SelectedValue + " '" + txtSearch1.Text.Trim().Replace("'", "") + "' ";
+                        query += Search_Opr2.SelectedValue + " '" + txtSearch1.Text.Trim().Replace("'", "") + "' ";
                     }
                 }
             }
-            dtTemp = FunctionClassObj.GetData(Query);
+            dtTemp = FunctionClassObj.GetData(query);
 
             if (dtTemp.Rows.Count == 0)
             {
