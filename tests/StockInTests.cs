@@ -88,9 +88,9 @@ public class StockInTests
     public async Task StockOnHandFollowsSavedRemovedDeletedAndMovedItems()
     {
         static int Qoh(int part) => int.Parse(Browser.Stored("SELECT QOH FROM Stock_Master WHERE Br_Code = 1 AND Spare_Part_Id = " + part));
-        int units = Qoh(1), fans = Qoh(2);
         string description = "Stock " + Guid.NewGuid().ToString("N")[..6];
         var browser = await NewVoucher(description);
+        int units = Qoh(1), fans = Qoh(2);
         await EnterPart(browser, 0, "SP1001", "2");
         await browser.Click("LinkButtonAddOtherCharges");
         await EnterPart(browser, 1, "SP1002", "3");
