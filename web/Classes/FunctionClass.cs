@@ -152,11 +152,6 @@ public class FunctionClass
         return screenDate;
     }
 
-    public string ConvertMdy(string screenDate)
-    {
-        return DateToMDY(screenDate);
-    }
-
     /// <summary>A quoted MM/dd/yyyy literal, or NULL for an empty screen date.</summary>
     public string ConvertMdyWithNull(string screenDate)
     {
