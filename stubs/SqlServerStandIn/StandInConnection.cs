@@ -1,6 +1,7 @@
 // Stand-in for SQL Server: SQL Server can't run on these machines, so this ADO.NET provider runs the
 // site's T-SQL on SQLite (Mono.Data.Sqlite). Production uses System.Data.SqlClient instead.
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.IO;
@@ -16,6 +17,7 @@ namespace SqlServerStandIn
     public sealed class StandInConnection : DbConnection
     {
         static readonly object SchemaLock = new object();
+        static readonly HashSet<string> SchemaChecked = new HashSet<string>();
         string connectionString = "";
         string file = "";
         SqliteConnection inner;
@@ -64,13 +66,15 @@ namespace SqlServerStandIn
             if (file != ":memory:") CreateSchemaIfEmpty();
         }
 
-        // Runs Database.sql (beside the database file) when the database has no tables yet.
+        // Runs Database.sql (beside the database file) when the database has no tables yet; each file
+        // is checked once a process, not on every open.
         void CreateSchemaIfEmpty()
         {
             lock (SchemaLock)
             {
+                if (SchemaChecked.Contains(file)) return;
                 using (var count = new SqliteCommand("SELECT COUNT(*) FROM sqlite_master WHERE type = 'table'", inner))
-                    if (Convert.ToInt64(count.ExecuteScalar()) > 0) return;
+                    if (Convert.ToInt64(count.ExecuteScalar()) > 0) { SchemaChecked.Add(file); return; }
                 string script = Path.Combine(Path.GetDirectoryName(file), "Database.sql");
                 if (!File.Exists(script)) return;
                 using (var tx = inner.BeginTransaction())
@@ -79,6 +83,7 @@ namespace SqlServerStandIn
                         using (var cmd = new SqliteCommand(sql, inner, tx)) cmd.ExecuteNonQuery();
                     tx.Commit();
                 }
+                SchemaChecked.Add(file);
             }
         }
 
